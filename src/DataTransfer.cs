@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only the final sprite for a transfer.
+/// </summary>
+public class DataTransfer : DataBase
+{
+    public Sprite FinalSprite;
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WardrobePrefabSetup : CustomMono
+{
+    [RedNull]
+    public Image image;
+
+    [RedNull]
+    public DataToolConfigStatic data;
+
+    [RedNull]
+    public ActionObject actionObject;
+
+    /// <summary>
+    /// Returns without changes if any referenced component is unassigned.
+    /// </summary>
+    public void Setup(WardrobeConfigStatic config)
+    {
+        if (image == null || data == null || actionObject == null)
+        {
+            Debug.LogWarning("[WardrobePrefabSetup] Wrong editor configuration!!");
+            return;
+        }
+
+        image.sprite = config.sprite;
+        data.id = config.id;
+        data.purchaseId = config.purchaseId;
+        data.purchasePopupId = config.purchasePopupId;
+        data.toolConfigStatic = config;
+        // Reads the config assigned just above, so this must come after that assignment.
+        actionObject.type = data.toolConfigStatic.actionObjectType;
+    }
+}
