@@ -30,7 +30,7 @@ public class LockControllerScene : LockController
     [Debug]
     public LockSceneVideoMode _lockSceneVideoModeInstance;
 
-    public PurchaseDefs.PurchasePopupDefs popupIdForRewardedVideo = PurchaseDefs.PurchasePopupDefs.SUPER_ALL;
+    public PurchasePopupDefs popupIdForRewardedVideo = PurchasePopupDefs.SUPER_ALL;
 
     private bool _waitingForPopupManager;
 
@@ -290,7 +290,7 @@ public class LockControllerScene : LockController
 
     public void DoActionDoPurchase()
     {
-        string purchaseIDKey = PurchaseUtils.GetPurchaseId(PurchaseDefs.PurchasePopupDefs.SUPER_ALL);
+        string purchaseIDKey = PurchaseUtils.GetPurchaseId(PurchaseDefs.SUPER_ALL);
         SingletonGameObject<PaymentsManager>.Instance.PurchaseProduct(purchaseIDKey);
 
         if (_lockSceneVideoModeInstance != null)
@@ -314,6 +314,6 @@ public class LockControllerScene : LockController
 
     private void ShowStoreError()
     {
-        SingletonGameObject<MainGUI>.Instance.OpenPopupInfo(InfoLocalizationDefs.InfoAction.SHOP_ERROR);
+        SingletonGameObject<MainGUI>.Instance.OpenPopupInfo(InfoLocalizationDefs.SHOP_ERROR);
     }
 }
