@@ -1,0 +1,7 @@
+public enum ActionObjectType
+{
+    WARDROBE,
+    GIRL,
+    PHOTO,
+    GARMENT,
+}

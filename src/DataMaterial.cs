@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Data with the material and sprite an action object applies.
+/// </summary>
+public class DataMaterial : DataBase
+{
+    public Material material;
+    public Sprite sprite;
+
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class DebugParam
+{
+    public string key;
+    public string value;
+}

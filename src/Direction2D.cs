@@ -1,0 +1,8 @@
+public enum Direction2D
+{
+    ALL,
+    UP,
+    DOWN,
+    LEFT,
+    RIGHT,
+}

@@ -1,0 +1,6 @@
+public enum HairVariant
+{
+    NONE = -1,
+    Short,
+    Long,
+}

@@ -1,0 +1,6 @@
+public enum LockTargetModeEnum
+{
+    NONE = -1,
+    SCENE,
+    BUTTONS,
+}

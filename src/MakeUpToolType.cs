@@ -1,0 +1,7 @@
+public enum MakeUpToolType
+{
+    NONE = -1,
+    Lipstick,
+    Eyeshadow,
+    Blush,
+}

@@ -1,0 +1,5 @@
+public enum PointPainterType
+{
+    NORMAL,
+    ERASER,
+}

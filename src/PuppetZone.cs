@@ -1,0 +1,8 @@
+public enum PuppetZone
+{
+    NONE = -1,
+    Hair,
+    Top,
+    Bottom,
+    Shoes,
+}

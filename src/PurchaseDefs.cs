@@ -1,0 +1,12 @@
+public enum PurchaseDefs
+{
+    NONE,
+    SCENE_BACKSTAGE,
+    SCENE_CATERING,
+    SCENE_CONCERT,
+    SCENE_DRESSUP,
+    SCENE_FANGEARSHOP,
+    SCENE_MAKEUP,
+    SCENE_HALLOFFAME,
+    SUPER_ALL,
+}

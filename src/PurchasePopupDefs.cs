@@ -1,0 +1,13 @@
+public enum PurchasePopupDefs
+{
+    NONE,
+    SCENE_BACKSTAGE,
+    SCENE_CATERING,
+    SCENE_CONCERT,
+    SCENE_DRESSUP,
+    SCENE_FANGEARSHOP,
+    SCENE_MAKEUP,
+    SCENE_HALLOFFAME,
+    SCENE_HOME,
+    SUPER_ALL,
+}
