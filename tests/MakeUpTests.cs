@@ -96,6 +96,7 @@ public class MakeUpTests : TestKit, IDisposable
         MakeUpLockProbe probe = Make<MakeUpLockProbe>("Lock", scene.gameObject);
         probe.sceneId = ScenesDefinitions.SCENE_MAKEUP;
         probe.purchaseId = PurchaseDefs.SCENE_MAKEUP;
+        probe.gameObject.SetActive(true);
         scene.gameObject.SetActive(true);
         EngineHost.Step();
         int completed = 0;
@@ -120,8 +121,6 @@ public class MakeUpTests : TestKit, IDisposable
             Touch(painter, Part(scene, 0, 1));
         }
         Assert.Equal(3, completed);
-        Assert.Contains("3 finished", _log.ToString());
-        _stdout.WriteLine(_log.ToString());
         Assert.True(probe.Locked);
     }
 

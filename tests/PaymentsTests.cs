@@ -260,20 +260,25 @@ public class PaymentsTests : TestKit, IDisposable
     {
         PaymentsManager payments = Make<PaymentsManager>();
         payments.paymentsConfigAsset = ScriptableObject.CreateInstance<PaymentsConfigAsset>();
-        payments.paymentsConfigAsset.localConfig = new TextAsset(@"{""payments"":[{""paymentId"":""top""},{""paymentId"":""mid""},
-{""paymentId"":""leaf""},{""paymentId"":""gift"",""free"":true}],""versionConfig"":{""hierarchy"":[
-{""paymentId"":""top"",""children"":[""mid""]},{""paymentId"":""mid"",""children"":[""leaf"",""gift""]}]}}");
-        Store.MarkOwned("mid");
+        // all > dressup > makeup > concert (free): ids of the store's catalogue.
+        payments.paymentsConfigAsset.localConfig = new TextAsset(@"{""payments"":[{""paymentId"":""com.elvetec.mrg.all""},
+{""paymentId"":""com.elvetec.mrg.dressup""},{""paymentId"":""com.elvetec.mrg.makeup""},{""paymentId"":""com.elvetec.mrg.concert"",""free"":true}],
+""versionConfig"":{""hierarchy"":[{""paymentId"":""com.elvetec.mrg.all"",""children"":[""com.elvetec.mrg.dressup""]},
+{""paymentId"":""com.elvetec.mrg.dressup"",""children"":[""com.elvetec.mrg.makeup""]},
+{""paymentId"":""com.elvetec.mrg.makeup"",""children"":[""com.elvetec.mrg.concert""]}]}}");
         payments.gameObject.SetActive(true);
-
         Assert.Same(payments, Payments);
-        Assert.False(payments.IsPurchased("top"));
-        Assert.True(payments.IsPurchased("leaf") && payments.IsPurchased("gift"));
+        Assert.False(payments.IsPurchased("com.elvetec.mrg.concert"));
+
+        Store.MarkOwned(DressUp);
+        payments.PurchaseProduct(DressUp);
+        EngineHost.Step();
+        Assert.False(payments.IsPurchased(All));
+        Assert.True(payments.IsPurchased("com.elvetec.mrg.makeup") && payments.IsPurchased("com.elvetec.mrg.concert"));
         Assert.False(payments.AreAllPaymentsPurchased());
 
-
-        Store.MarkOwned("top");
-        payments.PurchaseProduct("top");
+        Store.MarkOwned(All);
+        payments.PurchaseProduct(All);
         EngineHost.Step();
         Assert.True(payments.AreAllPaymentsPurchased());
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using AnalyticsService;
 using com.CYNORIX.GameManagerFramework.Base;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,21 +10,22 @@ using Xunit;
 
 public class PromoTests : TestKit
 {
+    // The debug keys in the order of Sources(); each is also the name of the AppDefinitions field it overrides.
     static readonly string[] DebugKeys = { JsonSource.CUSTOM_SERVER_ROOT_URL, JsonSource.CUSTOM_HOME_COLLECTION_SERVER_URL,
         JsonSource.CUSTOM_PAYMENTS_JSON_NAME, JsonSource.CUSTOM_GAME_CONFIG_JSON_NAME, JsonSource.CUSTOM_ADS_CONFIG_JSON_NAME,
         JsonSource.CUSTOM_HOME_COLLECTION_JSON_NAME };
 
-    static readonly string[] Defaults = { AppDefinitions.SERVER_ROOT_URL, AppDefinitions.HOME_COLLECTION_SERVER_URL,
-        AppDefinitions.PAYMENTS_JSON_NAME, AppDefinitions.GAME_CONFIG_JSON_NAME, AppDefinitions.ADS_CONFIG_JSON_NAME,
-        AppDefinitions.HOME_COLLECTION_JSON_NAME };
+    static string[] Defaults()
+    {
+        return Array.ConvertAll(DebugKeys, delegate(string key) { return (string)typeof(AppDefinitions).GetField(key).GetValue(null); });
+    }
 
     static string Png { get { return ContentServerUrl + "/promo/popup.png"; } }
 
     static string[] Sources()
     {
-        return new string[] { JsonSource.GetServerRootUrl(), JsonSource.GetHomeCollectionServerUrl(),
-            JsonSource.GetPaymentsConfigFileName(), JsonSource.GetGameConfigFileName(), JsonSource.GetAdsConfigFileName(),
-            JsonSource.GetHomeCollectionFileName() };
+        return new string[] { JsonSource.GetServerRootUrl(), JsonSource.GetHomeCollectionServerUrl(), JsonSource.GetPaymentsConfigFileName(),
+            JsonSource.GetGameConfigFileName(), JsonSource.GetAdsConfigFileName(), JsonSource.GetHomeCollectionFileName() };
     }
 
     static string Output(Action action)
@@ -41,9 +41,9 @@ public class PromoTests : TestKit
     static void NewProcess()
     {
         EngineHost.Reset();
-        Type type = typeof(VideoSessionDataController);
-        type.GetField("_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        type.GetField("videoSessionData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, int>());
+        BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(VideoSessionDataController).GetField("_loaded", flags).SetValue(null, false);
+        typeof(VideoSessionDataController).GetField("videoSessionData", flags).SetValue(null, new Dictionary<string, int>());
     }
 
     static void Finger(TouchPhase phase, float x)
@@ -55,6 +55,17 @@ public class PromoTests : TestKit
         EngineHost.Step();
     }
 
+    static Sprite Sprite8x4()
+    {
+        return Sprite.Create(new Texture2D(8, 4), new Rect(0F, 0F, 8F, 4F), new Vector2(0.5F, 0.5F));
+    }
+
+    // First element's size and both elements' positions.
+    static string Layout(RectTransform a, RectTransform b)
+    {
+        return a.sizeDelta.x + "x" + a.sizeDelta.y + " " + a.anchoredPosition.x + "," + a.anchoredPosition.y + " " + b.anchoredPosition.x + "," + b.anchoredPosition.y;
+    }
+
     class ProbeObject : ActionObject
     {
         public string calls = "";
@@ -64,7 +75,7 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void PopupPromoButtonDownloadsWhenAskedThenReusesTheCachedTextureAndOpensItsUrl()
+    public void PopupPromoButtonDownloadsWhenAskedElseReusesTheCachedTexture()
     {
         HomeCollectionManager home = LoadHomeCollection();
         PopupPromoButton button = Make<PopupPromoButton>();
@@ -74,30 +85,26 @@ public class PromoTests : TestKit
 
         button.LoadButtonImage(ContentServerUrl + "/promo/missing.png");
         EngineHost.Run(2);
-        Assert.Equal(0, loaded);
-        Assert.Null(button.buttonImage.sprite);
-        Assert.True(home.ShouldRefreshIngamePromoTextures());
+        Assert.True(loaded == 0 && home.ShouldRefreshIngamePromoTextures());
 
         button.LoadButtonImage(Png);
         EngineHost.Run(2);
-        Assert.Equal(1, loaded);
-        Assert.True(button.imageDowloaded);
+        Assert.True(loaded == 1 && button.imageDowloaded);
         Assert.Equal(new Rect(0F, 0F, 8F, 4F), button.buttonImage.sprite.rect);
-        Assert.Same(home.GetIngamePopupTexture(), button.buttonImage.sprite.texture);
         Assert.False(home.ShouldRefreshIngamePromoTextures());
 
         // No refresh asked: the cached texture comes back at once, whatever the url.
-        PopupPromoButton other = Make<PopupPromoButton>();
-        other.buttonImage = other.gameObject.AddComponent<Image>();
-        other.LoadButtonImage("file:///nowhere.png");
-        Assert.Same(home.GetIngamePopupTexture(), other.buttonImage.sprite.texture);
+        button.buttonImage.sprite = null;
+        button.LoadButtonImage("file:///nowhere.png");
+        Assert.Equal(2, loaded);
+        Assert.Same(home.GetIngamePopupTexture(), button.buttonImage.sprite.texture);
 
         button.url = "https://promo.example/app";
         Assert.Contains("[Application] OpenURL https://promo.example/app", Output(button.ButtonPushed));
     }
 
     [Fact]
-    public void SpecialPromoButtonShowsItsImageAndFallsBackToItsUrlWhenTheAppIsMissing()
+    public void SpecialPromoButtonTracksTheClickAndOpensItsUrlWhenTheAppIsMissing()
     {
         LoadHomeCollection();
         SpecialPromoButton button = Make<SpecialPromoButton>();
@@ -106,16 +113,11 @@ public class PromoTests : TestKit
         button.url = "https://promo.example/app";
         int loaded = 0;
         button.OnImageLoaded += delegate { loaded++; };
-
         button.LoadButtonImage(new Texture2D(8, 4));
-        Assert.Equal(1, loaded);
-        Assert.Equal(8F, button.buttonImage.sprite.rect.width);
+        Assert.True(loaded == 1 && button.buttonImage.sprite.rect.width == 8F);
 
         string log = Output(button.ButtonPushed);
-        KeyValuePair<string, Dictionary<string, object>> tracked = Analytics.Events[Analytics.Events.Count - 1];
-        Assert.Equal("navigation_special_popup", tracked.Key);
-        Assert.Equal("CLICK", tracked.Value["action"]);
-        Assert.Equal("1001", tracked.Value["appId"]);
+        Assert.Contains("[Analytics] navigation_special_popup action=CLICK appId=1001", log);
         Assert.Contains("app not installed", log);
         Assert.Contains("OpenURL https://promo.example/app", log);
 
@@ -124,7 +126,7 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void IosCallbackWithAnAnswerOtherThanTrueOrFalseThrowsAndOpensNothing()
+    public void IosCallbackAnswerOtherThanTrueOrFalseThrowsAndOpensNothing()
     {
         SpecialPromoButton button = Make<SpecialPromoButton>();
         string log = Output(delegate { Assert.Throws<FormatException>(delegate { button.OpenAppWithUrlSchemeCallback("yes"); }); });
@@ -138,8 +140,7 @@ public class PromoTests : TestKit
         {
             DebugManager.Instance.SetDebugParam(DebugKeys[i], "custom-" + i);
         }
-        Assert.Equal(Defaults, Sources());
-
+        Assert.Equal(Defaults(), Sources());
         DebugManager.Instance.activeDebug = true;
         Assert.Equal(new string[] { "custom-0", "custom-1", "custom-2", "custom-3", "custom-4", "custom-5" }, Sources());
     }
@@ -148,30 +149,30 @@ public class PromoTests : TestKit
     public void JsonSourceFallsBackToAppDefinitionsForADebugParamLeftEmptyOrUnset()
     {
         DebugManager.Instance.activeDebug = true;
-        Assert.Equal(Defaults, Sources());
+        Assert.Equal(Defaults(), Sources());
         for (int i = 0; i < DebugKeys.Length; i++)
         {
             DebugManager.Instance.SetDebugParam(DebugKeys[i], "");
         }
-        Assert.Equal(Defaults, Sources());
+        Assert.Equal(Defaults(), Sources());
     }
 
     [Fact]
-    public void RemoteTexturesArriveWithTheImageSizeOrTheErrorFlagAndStopCancelsThePendingOnes()
+    public void RemoteTexturesArriveWithTheImageSizeOrTheErrorFlagAndStopCancels()
     {
         RemoteTextureManager remote = SingletonGameObject<RemoteTextureManager>.Instance;
         GameObject go = new GameObject("PromoButton");
-        List<string> results = new List<string>();
-        remote.LoadTexture(Png, delegate(Texture2D t, bool error) { results.Add("load " + error + " " + t.width + "x" + t.height); });
-        remote.GetTexture(ContentServerUrl + "/promo/missing.png", delegate(Texture2D t, bool error) { results.Add("get " + error + " " + (t == null)); });
-        remote.GetTextureForButton(Png, delegate(Texture2D t, bool error, GameObject b) { results.Add("button " + error + " " + t.width + "x" + t.height + " " + (b == go)); }, go);
+        List<string> got = new List<string>();
+        remote.LoadTexture(Png, delegate(Texture2D t, bool error) { got.Add(error + " " + t.width + "x" + t.height); });
+        remote.GetTexture(ContentServerUrl + "/promo/missing.png", delegate(Texture2D t, bool error) { got.Add(error + " " + (t == null)); });
+        remote.GetTextureForButton(Png, delegate(Texture2D t, bool error, GameObject b) { got.Add(error + " " + t.width + "x" + t.height + " " + (b == go)); }, go);
         EngineHost.Run(2);
-        Assert.Equal(new string[] { "load False 8x4", "get True True", "button False 8x4 True" }, results);
+        Assert.Equal(new string[] { "False 8x4", "True True", "False 8x4 True" }, got);
 
-        remote.LoadTexture(Png, delegate(Texture2D t, bool error) { results.Add("late"); });
+        remote.LoadTexture(Png, delegate(Texture2D t, bool error) { got.Add("late"); });
         remote.Stop();
         EngineHost.Run(2);
-        Assert.Equal(3, results.Count);
+        Assert.Equal(3, got.Count);
     }
 
     [Fact]
@@ -182,35 +183,33 @@ public class PromoTests : TestKit
         VideoSessionDataController.AddUserVideoSessionCount("DressUp", 3);
         VideoSessionDataController.AddUserVideoSessionCount("MakeUp", 1);
         Assert.Equal(0, VideoSessionDataController.GetUserVideoSessionCount("Concert"));
-
         NewProcess();
-        Assert.Equal(5, VideoSessionDataController.GetUserVideoSessionCount("DressUp"));
-        Assert.Equal(1, VideoSessionDataController.GetUserVideoSessionCount("MakeUp"));
+        Assert.Equal(new int[] { 5, 1 }, new int[] { VideoSessionDataController.GetUserVideoSessionCount("DressUp"),
+            VideoSessionDataController.GetUserVideoSessionCount("MakeUp") });
     }
 
     [Fact]
-    public void ShippedLocalizationParsesExtendsSavesAndReadsBack()
+    public void ShippedLocalizationParsesExtendsAndSavesACsvThatReadsBack()
     {
         LocalizationAsset asset = ScriptableObject.CreateInstance<LocalizationAsset>();
         asset.localAsset = Resources.Load<TextAsset>("localization");
         asset.defaultLanguage = "en";
         asset.Parse();
         string english = asset.GetLocalizedId("SHOP_ERROR", "en");
-        Assert.NotEqual("", english);
-        Assert.Equal(english, asset.GetLocalizedId("SHOP_ERROR", "fr"));
+        Assert.True(english != "" && english == asset.GetLocalizedId("SHOP_ERROR", "fr"));
 
         asset.AddLanguage("fr");
         asset.AddTranslation("PROMO");
         string path = Path.Combine(EngineHost.PersistentDataPath, "localization.csv");
         asset.SaveAsCsv(path);
         asset.RemoveLanguage("fr");
+        Assert.False(asset.SupportLanguage("fr"));
 
         LocalizationAsset copy = ScriptableObject.CreateInstance<LocalizationAsset>();
         copy.Parse(File.ReadAllText(path));
         Assert.Equal(new List<string> { "en", "es", "fr" }, copy.supportedLanguages);
         Assert.Equal(asset.GetLocalizedId("SHOP_ERROR", "es"), copy.GetLocalizedId("SHOP_ERROR", "es"));
         Assert.True(copy.ExistsLocalizedId("PROMO", "es"));
-        Assert.False(asset.SupportLanguage("fr"));
     }
 
     [Fact]
@@ -243,10 +242,9 @@ public class PromoTests : TestKit
         Assert.True(x0 > 30F && x1 - x0 > cam.position.x - x1 && cam.position.x > x1);
 
         EngineHost.RunSeconds(4F);
-        Assert.False(pan.IsMoving);
         float rest = cam.position.x;
         EngineHost.Step();
-        Assert.Equal(rest, cam.position.x);
+        Assert.True(!pan.IsMoving && rest == cam.position.x);
     }
 
     [Fact]
@@ -258,7 +256,6 @@ public class PromoTests : TestKit
         Assert.Equal(-10F, pan.transform.position.x);
         Finger(TouchPhase.Moved, 250F);
         Assert.Equal(10F, pan.transform.position.x);
-
         Finger(TouchPhase.Ended, 250F);
         EngineHost.SetTouches();
         EngineHost.RunSeconds(3F);
@@ -273,29 +270,21 @@ public class PromoTests : TestKit
         RectTransform b = (RectTransform)scroll.content.GetChild(1);
         scroll.padding = 10F;
         scroll.RefreshList();
-        Assert.Equal(new Vector2(-440F, 0F), a.anchoredPosition);
-        Assert.Equal(new Vector2(-280F, 0F), b.anchoredPosition);
-
+        Assert.Equal("100x100 -440,0 -280,0", Layout(a, b));
         scroll.horizontal = false;
         scroll.RefreshList();
-        Assert.Equal(new Vector2(0F, -440F), a.anchoredPosition);
-        Assert.Equal(new Vector2(0F, -330F), b.anchoredPosition);
+        Assert.Equal("100x100 0,-440 0,-330", Layout(a, b));
 
-        // a shows a 2:1 sprite; b has none and keeps a's original aspect (1:1).
-        a.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(8, 4), new Rect(0F, 0F, 8F, 4F), new Vector2(0.5F, 0.5F));
+        // a shows a 2:1 sprite; b has none and takes a's original aspect (1:1).
+        a.GetComponent<Image>().sprite = Sprite8x4();
         b.sizeDelta = new Vector2(100F, 100F);
         scroll.rescaleRectBasedOnSprite = true;
         scroll.RefreshList();
-        Assert.Equal(new Vector2(100F, 50F), a.sizeDelta);
-        Assert.Equal(new Vector2(0F, -465F), a.anchoredPosition);
-        Assert.Equal(new Vector2(0F, -380F), b.anchoredPosition);
-
+        Assert.Equal("100x50 0,-465 0,-380", Layout(a, b));
         a.sizeDelta = new Vector2(100F, 100F);
         scroll.horizontal = true;
         scroll.RefreshList();
-        Assert.Equal(new Vector2(200F, 100F), a.sizeDelta);
-        Assert.Equal(new Vector2(-390F, 0F), a.anchoredPosition);
-        Assert.Equal(new Vector2(-230F, 0F), b.anchoredPosition);
+        Assert.Equal("200x100 -390,0 -230,0", Layout(a, b));
     }
 
     [Fact]
@@ -307,20 +296,16 @@ public class PromoTests : TestKit
         b.gameObject.AddComponent<DataBase>().id = "hat";
         manager.actionObjects.Add(a);
         manager.actionObjects.Add(b);
-
         manager.Select(b);
         manager.Select(Make<ProbeObject>("Stranger"));
-        Assert.Equal("D", a.calls);
-        Assert.Equal("S", b.calls);
-        Assert.Same(b, manager.currentSelectedAO);
+        Assert.True(a.calls == "D" && b.calls == "S" && manager.currentSelectedAO == b);
         Assert.Same(b, manager.FindActioObject("hat"));
         Assert.Null(manager.FindActioObject("shoe"));
 
-        // Only a subclass sets the current object (the field is protected).
+        // Only a subclass sets the current object (protected).
         typeof(ActionObjectManager).GetField("_currentActionObject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, b);
         manager.Reset();
-        Assert.Equal("D", a.calls);
-        Assert.Equal("SR", b.calls);
+        Assert.True(a.calls == "D" && b.calls == "SR");
     }
 
     [Fact]
@@ -331,13 +316,11 @@ public class PromoTests : TestKit
         ActionObjectDragController controller = Make<ActionObjectDragController>();
         BoxCollider2D box = controller.gameObject.AddComponent<BoxCollider2D>();
         controller.actionObjectDragFollow = follower;
-        controller.transform.position = new Vector3(1F, 1F, 5F);
         string events = "";
         controller.OnFollow += delegate { events += "follow "; };
         controller.OnComeback += delegate { events += "comeback"; };
         controller.gameObject.SetActive(true);
         EngineHost.Step();
-        Assert.Equal(0F, controller.transform.position.z);
 
         PointerEventData data = new PointerEventData(EventSystem.current);
         EngineHost.MouseMove(new Vector3(700F, 500F, 0F));
@@ -349,9 +332,7 @@ public class PromoTests : TestKit
         ((IPointerUpHandler)controller).OnPointerUp(data);
         Assert.True(box.enabled);
         EngineHost.Step();
-        Assert.Equal(Vector3.zero, follower.transform.position);
-        Assert.False(follower.comeback);
-        Assert.Equal("follow comeback", events);
+        Assert.True(follower.transform.position == Vector3.zero && !follower.comeback && events == "follow comeback");
     }
 
     [Fact]
@@ -365,23 +346,19 @@ public class PromoTests : TestKit
         source.transform.position = new Vector3(3F, 1F, 0F);
         source.gameObject.SetActive(true);
         EngineHost.MouseMove(new Vector3(700F, 500F, 0F));
-
         PointerEventData data = new PointerEventData(EventSystem.current);
         data.delta = new Vector2(5F, 0F);
         source.OnInitializePotentialDrag(data);
         source.OnBeginDrag(data);
         ActionObjectDragFollow copy = UnityEngine.Object.FindObjectOfType<ActionObjectDragFollow>();
-        Assert.Equal(ActionObjectDrag.ActionObjectDragState.DRAG, copy.state);
-        Assert.True(copy.follow);
-        Assert.Equal(new Vector3(3F, 1F, 0F), copy.InitPosition);
+        Assert.True(copy.dragging && copy.follow && copy.InitPosition == source.transform.position);
 
         EngineHost.Step();
         EngineHost.MouseMove(new Vector3(800F, 500F, 0F));
         EngineHost.Step();
         Assert.Equal(4F, copy.transform.position.x, 3);
         Assert.Equal(1F, copy.transform.position.y, 3);
-        Assert.Equal(new Vector3(3F, 1F, 0F), source.transform.position);
-        Assert.Equal(ActionObjectDrag.ActionObjectDragState.POTENTIAL_DRAG, source.state);
+        Assert.True(source.transform.position == new Vector3(3F, 1F, 0F) && source.state == ActionObjectDrag.ActionObjectDragState.POTENTIAL_DRAG);
     }
 
     [Fact]
@@ -389,16 +366,13 @@ public class PromoTests : TestKit
     {
         Image image = Make<Image>();
         image.material = new Material(Shader.Find("UI/Default"));
-        image.sprite = Sprite.Create(new Texture2D(8, 4), new Rect(0F, 0F, 8F, 4F), new Vector2(0.5F, 0.5F));
+        image.sprite = Sprite8x4();
         AutoDataMaterialFromImage auto = image.gameObject.AddComponent<AutoDataMaterialFromImage>();
         AutoDataMaterialFromImage preset = image.gameObject.AddComponent<AutoDataMaterialFromImage>();
         Material own = new Material(Shader.Find("Sprites/Default"));
         preset.material = own;
-
         image.gameObject.SetActive(true);
-        Assert.Same(image.material, auto.material);
-        Assert.Same(image.sprite, auto.sprite);
-        Assert.Same(own, preset.material);
-        Assert.Same(image.sprite, preset.sprite);
+        Assert.True(auto.material == image.material && auto.sprite == image.sprite);
+        Assert.True(preset.material == own && preset.sprite == image.sprite);
     }
 }

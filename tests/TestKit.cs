@@ -16,6 +16,8 @@ public abstract class TestKit
     {
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         EngineHost.Reset();
+        StoreService.Store.Reset();
+        AnalyticsService.Analytics.Events.Clear();
     }
 
     /// <summary>Makes an inactive GameObject with a component; activate it (or its root) to wake it.</summary>
@@ -33,6 +35,242 @@ public abstract class TestKit
     // region framework
 
     // region dress-up
+    /// <summary>The dress-up scene's objects, as DressupScene() wires them.</summary>
+    public class DressupRig
+    {
+        public GameObject root;
+        public DressupScene scene;
+        public DressupSetup setup;
+        public DressupSceneConfig config;
+        public DressupMainActionZone main;
+        public PuppetSetup puppet;
+        public GarmentActionZone zone;
+        public PuppetZoneClear clearTop;
+        public com.CYNORIX.PopUpsManager.PopupConfirmationLayer confirmation;
+        public com.CYNORIX.PopUpsManager.PopUpInfoLayer info;
+        public UnityEngine.UI.Button annaButton, beaButton, photoButton;
+    }
+
+    /// <summary>
+    /// The dress-up scene wired as its scene file, inactive (activate root and Step to start it). Camera at
+    /// one world unit per pixel; puppet zones Hair, Top, Bottom (no Shoes) at 0,40 under the garment zone
+    /// (trigger 300x560, garments only, acts on entry); clear button of Top at 200,100; wardrobes "casual"
+    /// [top, bottom] and "party" [dress (hides Bottom, shows SkinLegs), hat]; girls anna (Long hair,
+    /// default) and bea (Short) with the photo item in the girls scroll; GUI with both popups.
+    /// </summary>
+    public static DressupRig DressupScene()
+    {
+        MainCamera().orthographicSize = 500F;
+        DressupRig rig = new DressupRig();
+        rig.root = new GameObject("DressupScene");
+        rig.root.SetActive(false);
+        com.CYNORIX.PopUpsManager.PopUpsSource popups = rig.root.AddComponent<com.CYNORIX.PopUpsManager.PopUpsSource>();
+        rig.root.AddComponent<com.CYNORIX.GameManagerFramework.Base.MainGUI>().popupSource = popups;
+        rig.confirmation = Make<com.CYNORIX.PopUpsManager.PopupConfirmationLayer>("Confirmation", rig.root);
+        rig.confirmation.popupId = PopupDefs.POPUP_CONFIRMATION;
+        rig.confirmation.text = rig.confirmation.gameObject.AddComponent<UnityEngine.UI.Text>();
+        rig.info = Make<com.CYNORIX.PopUpsManager.PopUpInfoLayer>("Info", rig.root);
+        rig.info.popupId = PopupDefs.POPUP_INFO;
+        rig.info.text = rig.info.gameObject.AddComponent<UnityEngine.UI.Text>();
+        popups.layers.Add(rig.confirmation);
+        popups.layers.Add(rig.info);
+
+        rig.scene = rig.root.AddComponent<DressupScene>();
+        rig.scene.sceneName = "DressUp";
+        rig.scene.help = Child(rig.root, "Help");
+        rig.setup = rig.scene.dressupSetup = rig.root.AddComponent<DressupSetup>();
+        rig.setup.garmentsScrollAnimator = rig.root.AddComponent<Animator>();
+        rig.config = rig.setup.dressupConfig = rig.root.AddComponent<DressupSceneConfig>();
+        GarmentConfigStatic dress = DressupGarment("dress", PuppetZone.Top);
+        dress.zoneDeactivateList.Add(PuppetZone.Bottom);
+        dress.skinActivationList.Add(PuppetSkinZone.SkinLegs);
+        rig.config.wardrobesConfig.Add(DressupWardrobe("casual", DressupGarment("top", PuppetZone.Top), DressupGarment("bottom", PuppetZone.Bottom)));
+        rig.config.wardrobesConfig.Add(DressupWardrobe("party", dress, DressupGarment("hat", PuppetZone.Hair)));
+        rig.config.defaultWardrobe = rig.config.wardrobesConfig[0];
+        rig.config.defaultGirl = DressupGirl("anna", HairVariant.Long);
+        DressupStateInit state = rig.root.AddComponent<DressupStateInit>();
+        state.sceneConfig = rig.config;
+        state.sceneSetup = rig.setup;
+        rig.scene.states.Add(state);
+
+        rig.puppet = DressupPuppet(rig.root);
+        rig.main = rig.setup.dressupMainActionZone = Make<DressupMainActionZone>("Main", rig.root);
+        rig.main.scene = rig.scene;
+        rig.main.sceneSetup = rig.setup;
+        rig.main.puppetSetup = rig.puppet;
+        rig.main.popupSource = popups;
+        rig.main.photoSessionManager = rig.main.gameObject.AddComponent<PhotoSessionManager>();
+        rig.main.curtainAnimator = rig.main.gameObject.AddComponent<Animator>();
+        rig.main.audioIdDropInZone = "drop";
+        rig.main.gameObject.SetActive(true);
+        rig.zone = Make<GarmentActionZone>("GarmentZone", rig.root);
+        rig.zone.transform.localPosition = new Vector3(0F, 40F, 0F);
+        rig.zone.GetComponent<BoxCollider2D>().isTrigger = true;
+        rig.zone.GetComponent<BoxCollider2D>().size = new Vector2(300F, 560F);
+        rig.zone.allowedActionObjectTypes.Add(ActionObjectType.GARMENT);
+        rig.zone.mainActionZone = rig.main;
+        rig.zone.gameObject.AddComponent<ParticlesController>();
+        rig.zone.gameObject.AddComponent<ParticleSystem>();
+        rig.zone.gameObject.SetActive(true);
+        rig.clearTop = Make<PuppetZoneClear>("ClearTop", rig.root);
+        rig.clearTop.transform.localPosition = new Vector3(200F, 100F, 0F);
+        rig.clearTop.GetComponent<BoxCollider2D>().size = new Vector2(60F, 60F);
+        rig.clearTop.puppetSetup = rig.puppet;
+        rig.clearTop.puppetZones.Add(PuppetZone.Top);
+        rig.clearTop.gameObject.SetActive(true);
+
+        rig.setup.wardrobesController = DressupScroll(rig, "Wardrobes", new Vector3(-430F, 0F, 0F), false, DressupItem(null, ActionObjectType.WARDROBE, null).gameObject);
+        rig.setup.garmentsController = DressupScroll(rig, "Garments", new Vector3(0F, -330F, 0F), true, DressupItem(null, ActionObjectType.GARMENT, null).gameObject);
+        rig.setup.girlsController = DressupScroll(rig, "Girls", new Vector3(430F, 0F, 0F), false, null);
+        RectTransform girls = rig.setup.girlsController.scrollContent;
+        rig.annaButton = DressupItem(girls, ActionObjectType.GIRL, rig.config.defaultGirl);
+        rig.beaButton = DressupItem(girls, ActionObjectType.GIRL, DressupGirl("bea", HairVariant.Short));
+        rig.photoButton = DressupItem(girls, ActionObjectType.PHOTO, null);
+        rig.scene.buttons = new UnityEngine.UI.Button[] { rig.annaButton, rig.beaButton, rig.photoButton };
+        return rig;
+    }
+
+    public static GarmentConfigStatic DressupGarment(string id, PuppetZone zone)
+    {
+        GarmentConfigStatic garment = ScriptableObject.CreateInstance<GarmentConfigStatic>();
+        garment.id = id;
+        garment.actionObjectType = ActionObjectType.GARMENT;
+        GarmentZoneConfig zoneConfig = new GarmentZoneConfig();
+        zoneConfig.zone = zone;
+        zoneConfig.sprite = garment.sprite = Resources.Load<Sprite>(id);
+        zoneConfig.material = Resources.Load<Material>(id);
+        garment.zoneOverrideList.Add(zoneConfig);
+        return garment;
+    }
+
+    public static WardrobeConfigStatic DressupWardrobe(string id, params GarmentConfigStatic[] garments)
+    {
+        WardrobeConfigStatic wardrobe = ScriptableObject.CreateInstance<WardrobeConfigStatic>();
+        wardrobe.id = id;
+        wardrobe.actionObjectType = ActionObjectType.WARDROBE;
+        wardrobe.garmentList.AddRange(garments);
+        return wardrobe;
+    }
+
+    public static GirlConfigStatic DressupGirl(string id, HairVariant hair)
+    {
+        GirlConfigStatic girl = ScriptableObject.CreateInstance<GirlConfigStatic>();
+        girl.id = id;
+        girl.actionObjectType = ActionObjectType.GIRL;
+        girl.skinMaterial = Resources.Load<Material>("skin_" + id);
+        girl.hairVariant = hair;
+        girl.animIdle = "Idle_" + id;
+        girl.animTargetTrigger = "Happy";
+        return girl;
+    }
+
+    /// <summary>A puppet with zones Hair, Top, Bottom, the four skin zones and hair objects Short and Long.</summary>
+    public static PuppetSetup DressupPuppet(GameObject parent)
+    {
+        PuppetSetup puppet = Make<PuppetSetup>("Puppet", parent);
+        puppet.transform.localPosition = new Vector3(0F, 40F, 0F);
+        puppet.puppetAnimator = puppet.gameObject.AddComponent<Animator>();
+        for (int i = 0; i < 3; i++)
+        {
+            PuppetZoneConfig zone = new PuppetZoneConfig();
+            zone.zone = (PuppetZone)i;
+            zone.zoneRenderer = Child(puppet.gameObject, zone.zone.ToString()).AddComponent<SpriteRenderer>();
+            puppet.puppetZoneList.Add(zone);
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            PuppetSkinZoneConfig skin = new PuppetSkinZoneConfig();
+            skin.zone = (PuppetSkinZone)i;
+            skin.zoneRenderer = Child(puppet.gameObject, skin.zone.ToString()).AddComponent<SpriteRenderer>();
+            puppet.puppetSkinZoneList.Add(skin);
+        }
+        for (int i = 0; i < 2; i++)
+        {
+            HairVariantConfig hair = new HairVariantConfig();
+            hair.hairVariant = (HairVariant)i;
+            hair.gameObject = Child(puppet.gameObject, "Hair" + hair.hairVariant);
+            puppet.hairZoneList.Add(hair);
+        }
+        puppet.gameObject.SetActive(true);
+        return puppet;
+    }
+
+    private static DressupActionObjectController DressupScroll(DressupRig rig, string name, Vector3 position, bool horizontal, GameObject itemPrefab)
+    {
+        DressupActionObjectController controller = Make<DressupActionObjectController>(name, rig.root);
+        controller.transform.localPosition = position;
+        controller.itemPrefab = itemPrefab;
+        controller.mainActionZone = rig.main;
+        controller.scrollContent = Child(controller.gameObject, "Content").AddComponent<RectTransform>();
+        controller.scrollContent.sizeDelta = horizontal ? new Vector2(800F, 110F) : new Vector2(110F, 600F);
+        InfiniteScrollResizeBasedOnSprite scroll = controller.gameObject.AddComponent<InfiniteScrollResizeBasedOnSprite>();
+        scroll.content = controller.scrollContent;
+        scroll.horizontal = horizontal;
+        scroll.padding = 10F;
+        controller.infiniteScroll = scroll;
+        controller.gameObject.SetActive(true);
+        return controller;
+    }
+
+    /// <summary>
+    /// A scroll item: under content when given (placed in the scene, with its config), else an asset
+    /// set up by WardrobePrefabSetup (WARDROBE) or GarmentPrefabSetup (GARMENT, a dragged 100x100 box).
+    /// </summary>
+    private static UnityEngine.UI.Button DressupItem(RectTransform content, ActionObjectType type, ToolConfigStatic config)
+    {
+        GameObject item = content == null ? EngineHost.CreateAsset(type + "Item") : Child(content.gameObject, type.ToString());
+        item.AddComponent<RectTransform>();
+        UnityEngine.UI.Image image = item.AddComponent<UnityEngine.UI.Image>();
+        DataToolConfigStatic data = item.AddComponent<DataToolConfigStatic>();
+        data.toolConfigStatic = config;
+        ActionObject ao;
+        if (type == ActionObjectType.GARMENT)
+        {
+            ActionObjectCollision drag = item.AddComponent<ActionObjectCollision>();
+            drag.damping = 10F;
+            item.GetComponent<BoxCollider2D>().size = new Vector2(100F, 100F);
+            ao = drag;
+            GarmentPrefabSetup setup = item.AddComponent<GarmentPrefabSetup>();
+            setup.image = image;
+            setup.data = data;
+            setup.actionObject = ao;
+        }
+        else
+        {
+            ao = item.AddComponent<ActionObject>();
+            ao.type = type;
+            if (content == null)
+            {
+                WardrobePrefabSetup setup = item.AddComponent<WardrobePrefabSetup>();
+                setup.image = image;
+                setup.data = data;
+                setup.actionObject = ao;
+            }
+        }
+        return item.AddComponent<UnityEngine.UI.Button>();
+    }
+
+    /// <summary>
+    /// Drags item by input onto a world point as the EventSystem would (potential drag, begin drag
+    /// upwards, ten moves) and holds it there for frames more; no release.
+    /// </summary>
+    public static void DressupDrag(ActionObjectCollision item, Vector3 worldTarget, int holdFrames)
+    {
+        Camera camera = Camera.main;
+        Vector3 from = camera.WorldToScreenPoint(item.transform.position);
+        Vector3 to = camera.WorldToScreenPoint(worldTarget);
+        UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(null);
+        data.position = from;
+        EngineHost.MouseDown(from);
+        ((UnityEngine.EventSystems.IInitializePotentialDragHandler)item).OnInitializePotentialDrag(data);
+        data.delta = new Vector2(0F, 12F);
+        ((UnityEngine.EventSystems.IBeginDragHandler)item).OnBeginDrag(data);
+        for (int i = 1; i <= 10 + holdFrames; i++)
+        {
+            EngineHost.MouseMove(Vector3.Lerp(from, to, i / 10F));
+            EngineHost.Step();
+        }
+    }
 
     // region make-up
     /// <summary>
@@ -152,6 +390,64 @@ public abstract class TestKit
     }
 
     // region locks
+    /// <summary>A lock entry of the payments config; idValues are parameterId, parameterValue pairs.</summary>
+    public static LockConfigItem LockEntry(string sceneId, LockModeEnum mode, LockTriggerModeEnum trigger, int seconds, params string[] idValues)
+    {
+        LockConfigItem item = new LockConfigItem();
+        item.sceneId = sceneId;
+        item.lockMode = mode;
+        item.sceneTargetTriggerMode = trigger;
+        item.lockTargetTriggerTime = seconds;
+        item.customParameters = new GenericParameterItem[idValues.Length / 2];
+        for (int i = 0; i < item.customParameters.Length; i++)
+        {
+            item.customParameters[i] = new GenericParameterItem();
+            item.customParameters[i].parameterId = idValues[2 * i];
+            item.customParameters[i].parameterValue = idValues[2 * i + 1];
+        }
+        return item;
+    }
+
+    /// <summary>Replaces the lock entries of the active A/B config (read when a controller registers).</summary>
+    public static void SetLocks(params LockConfigItem[] locks)
+    {
+        com.CYNORIX.GameManagerFramework.Base.SingletonGameObject<PaymentsManager>.Instance.GetActiveABTestConfig().lockConfig = locks;
+    }
+
+    /// <summary>
+    /// A LockControllerScene, started and run 2 frames, with overlay prefabs (assets) as a scene file wires them: the purchase
+    /// overlay is a button; the video overlay has an image, two buttons, a price text, an animator and a
+    /// loading child.
+    /// </summary>
+    public static LockControllerScene StartLockScene(string sceneId, PurchaseDefs purchaseId)
+    {
+        LockControllerScene lockScene = Make<LockControllerScene>(sceneId + "Lock");
+        lockScene.sceneId = sceneId;
+        lockScene.purchaseId = purchaseId;
+        lockScene.lockScenePlaceholder = new GameObject("Placeholder").transform;
+        GameObject purchase = EngineHost.CreateAsset("LockPurchase");
+        purchase.AddComponent<UnityEngine.UI.Button>();
+        lockScene.lockPurchasePrefab = purchase.AddComponent<LockScenePurchaseMode>();
+        GameObject video = EngineHost.CreateAsset("LockVideo");
+        LockSceneVideoMode mode = video.AddComponent<LockSceneVideoMode>();
+        mode.purchaseImage = video.AddComponent<UnityEngine.UI.Image>();
+        mode.purchaseButton = Child(video, "Purchase").AddComponent<UnityEngine.UI.Button>();
+        mode.purchaseButtonAnimator = mode.purchaseButton.gameObject.AddComponent<Animator>();
+        mode.rewardedVideoButton = Child(video, "Video").AddComponent<UnityEngine.UI.Button>();
+        mode.priceTxt = Child(video, "Price").AddComponent<UnityEngine.UI.Text>();
+        mode.loadingObject = Child(video, "Loading");
+        lockScene.lockVideoPrefab = mode;
+        lockScene.gameObject.SetActive(true);
+        EngineHost.Run(2);
+        return lockScene;
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
 
     // region promo
     /// <summary>The content-server folder copied to the output, as the file:// URL the debug params take.</summary>
