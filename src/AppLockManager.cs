@@ -235,7 +235,7 @@ public class AppLockManager : SingletonGameObject<AppLockManager>
 
         for (int i = 0; i < controllers.Count; i++)
         {
-            if (false)
+            if (controllers[i] != null && controllers[i].IsScenePurchased())
             {
                 controllers[i].Unlock();
             }

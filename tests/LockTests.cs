@@ -4,7 +4,7 @@ using StoreService;
 using UnityEngine;
 using Xunit;
 
-public class LockTests : TestKit
+public class LockTests : TestKit, System.IDisposable
 {
     private const string ALL = "com.elvetec.mrg.all";
 
@@ -16,6 +16,12 @@ public class LockTests : TestKit
         _scene = MakeStoreGui().GetComponent<Scene>();
         SetLocks(locks);
         EngineHost.Step();
+    }
+
+    /// <summary>Store ownership is static: leave it unpaid for the next test.</summary>
+    public void Dispose()
+    {
+        Store.Reset();
     }
 
     private static bool Locked(LockControllerScene lockScene)

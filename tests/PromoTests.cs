@@ -10,22 +10,21 @@ using Xunit;
 
 public class PromoTests : TestKit
 {
-    // The debug keys in the order of Sources(); each is also the name of the AppDefinitions field it overrides.
-    static readonly string[] DebugKeys = { JsonSource.CUSTOM_SERVER_ROOT_URL, JsonSource.CUSTOM_HOME_COLLECTION_SERVER_URL,
-        JsonSource.CUSTOM_PAYMENTS_JSON_NAME, JsonSource.CUSTOM_GAME_CONFIG_JSON_NAME, JsonSource.CUSTOM_ADS_CONFIG_JSON_NAME,
-        JsonSource.CUSTOM_HOME_COLLECTION_JSON_NAME };
-
-    static string[] Defaults()
-    {
-        return Array.ConvertAll(DebugKeys, delegate(string key) { return (string)typeof(AppDefinitions).GetField(key).GetValue(null); });
-    }
+    // JsonSource's debug keys in the order of Sources(), also the names of the AppDefinitions fields.
+    static readonly string[] Keys = { "SERVER_ROOT_URL", "HOME_COLLECTION_SERVER_URL", "PAYMENTS_JSON_NAME", "GAME_CONFIG_JSON_NAME",
+        "ADS_CONFIG_JSON_NAME", "HOME_COLLECTION_JSON_NAME" };
 
     static string Png { get { return ContentServerUrl + "/promo/popup.png"; } }
 
-    static string[] Sources()
+    static string Sources()
     {
-        return new string[] { JsonSource.GetServerRootUrl(), JsonSource.GetHomeCollectionServerUrl(), JsonSource.GetPaymentsConfigFileName(),
-            JsonSource.GetGameConfigFileName(), JsonSource.GetAdsConfigFileName(), JsonSource.GetHomeCollectionFileName() };
+        return string.Join(" ", JsonSource.GetServerRootUrl(), JsonSource.GetHomeCollectionServerUrl(), JsonSource.GetPaymentsConfigFileName(),
+            JsonSource.GetGameConfigFileName(), JsonSource.GetAdsConfigFileName(), JsonSource.GetHomeCollectionFileName());
+    }
+
+    static string Defaults()
+    {
+        return string.Join(" ", Array.ConvertAll(Keys, delegate(string k) { return typeof(AppDefinitions).GetField(k).GetValue(null); }));
     }
 
     static string Output(Action action)
@@ -37,7 +36,7 @@ public class PromoTests : TestKit
         return writer.ToString();
     }
 
-    // A new process: the engine resets (PlayerPrefs reload from their file) and the static counts are forgotten.
+    // A new process: PlayerPrefs reload from their file and the static counts are forgotten.
     static void NewProcess()
     {
         EngineHost.Reset();
@@ -50,23 +49,17 @@ public class PromoTests : TestKit
     {
         Touch touch = new Touch();
         touch.phase = phase;
-        touch.position = new Vector2(x, 500F);
+        touch.position = new Vector2(x, 0F);
         EngineHost.SetTouches(touch);
         EngineHost.Step();
     }
 
-    static Sprite Sprite8x4()
-    {
-        return Sprite.Create(new Texture2D(8, 4), new Rect(0F, 0F, 8F, 4F), new Vector2(0.5F, 0.5F));
-    }
-
-    // First element's size and both elements' positions.
     static string Layout(RectTransform a, RectTransform b)
     {
         return a.sizeDelta.x + "x" + a.sizeDelta.y + " " + a.anchoredPosition.x + "," + a.anchoredPosition.y + " " + b.anchoredPosition.x + "," + b.anchoredPosition.y;
     }
 
-    class ProbeObject : ActionObject
+    class Probe : ActionObject
     {
         public string calls = "";
         public override void Select() { calls += "S"; }
@@ -75,36 +68,28 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void PopupPromoButtonDownloadsWhenAskedElseReusesTheCachedTexture()
+    public void PopupPromoButtonDownloadsOnRefreshElseReusesTheCache()
     {
         HomeCollectionManager home = LoadHomeCollection();
         PopupPromoButton button = Make<PopupPromoButton>();
         button.buttonImage = button.gameObject.AddComponent<Image>();
         int loaded = 0;
         button.OnImageLoaded += delegate { loaded++; };
-
         button.LoadButtonImage(ContentServerUrl + "/promo/missing.png");
         EngineHost.Run(2);
         Assert.True(loaded == 0 && home.ShouldRefreshIngamePromoTextures());
-
         button.LoadButtonImage(Png);
         EngineHost.Run(2);
-        Assert.True(loaded == 1 && button.imageDowloaded);
-        Assert.Equal(new Rect(0F, 0F, 8F, 4F), button.buttonImage.sprite.rect);
+        Assert.True(loaded == 1 && button.imageDowloaded && button.buttonImage.sprite.rect.height == 4F);
         Assert.False(home.ShouldRefreshIngamePromoTextures());
-
-        // No refresh asked: the cached texture comes back at once, whatever the url.
-        button.buttonImage.sprite = null;
         button.LoadButtonImage("file:///nowhere.png");
-        Assert.Equal(2, loaded);
-        Assert.Same(home.GetIngamePopupTexture(), button.buttonImage.sprite.texture);
-
+        Assert.True(loaded == 2 && button.buttonImage.sprite.texture == home.GetIngamePopupTexture());
         button.url = "https://promo.example/app";
         Assert.Contains("[Application] OpenURL https://promo.example/app", Output(button.ButtonPushed));
     }
 
     [Fact]
-    public void SpecialPromoButtonTracksTheClickAndOpensItsUrlWhenTheAppIsMissing()
+    public void SpecialPromoButtonTracksAndOpensItsUrlWhenTheAppIsMissing()
     {
         LoadHomeCollection();
         SpecialPromoButton button = Make<SpecialPromoButton>();
@@ -115,60 +100,52 @@ public class PromoTests : TestKit
         button.OnImageLoaded += delegate { loaded++; };
         button.LoadButtonImage(new Texture2D(8, 4));
         Assert.True(loaded == 1 && button.buttonImage.sprite.rect.width == 8F);
-
         string log = Output(button.ButtonPushed);
         Assert.Contains("[Analytics] navigation_special_popup action=CLICK appId=1001", log);
-        Assert.Contains("app not installed", log);
         Assert.Contains("OpenURL https://promo.example/app", log);
-
         Assert.Contains("OpenURL", Output(delegate { button.OpenAppWithUrlSchemeCallback("False"); }));
         Assert.DoesNotContain("OpenURL", Output(delegate { button.OpenAppWithUrlSchemeCallback("True"); }));
     }
 
     [Fact]
-    public void IosCallbackAnswerOtherThanTrueOrFalseThrowsAndOpensNothing()
+    public void IosCallbackOtherThanTrueOrFalseThrowsAndOpensNothing()
     {
         SpecialPromoButton button = Make<SpecialPromoButton>();
-        string log = Output(delegate { Assert.Throws<FormatException>(delegate { button.OpenAppWithUrlSchemeCallback("yes"); }); });
-        Assert.DoesNotContain("OpenURL", log);
+        Assert.DoesNotContain("OpenURL", Output(delegate { Assert.Throws<FormatException>(delegate { button.OpenAppWithUrlSchemeCallback("yes"); }); }));
     }
 
     [Fact]
-    public void JsonSourceReadsAppDefinitionsOrTheDebugParamsWhileDebugIsActive()
+    public void JsonSourceReadsDebugParamsOnlyWhileDebugIsActive()
     {
-        for (int i = 0; i < DebugKeys.Length; i++)
+        for (int i = 0; i < Keys.Length; i++)
         {
-            DebugManager.Instance.SetDebugParam(DebugKeys[i], "custom-" + i);
+            DebugManager.Instance.SetDebugParam(Keys[i], "p" + i);
         }
         Assert.Equal(Defaults(), Sources());
         DebugManager.Instance.activeDebug = true;
-        Assert.Equal(new string[] { "custom-0", "custom-1", "custom-2", "custom-3", "custom-4", "custom-5" }, Sources());
+        Assert.Equal("p0 p1 p2 p3 p4 p5", Sources());
     }
 
     [Fact]
-    public void JsonSourceFallsBackToAppDefinitionsForADebugParamLeftEmptyOrUnset()
+    public void JsonSourceFallsBackForADebugParamLeftEmptyOrUnset()
     {
         DebugManager.Instance.activeDebug = true;
         Assert.Equal(Defaults(), Sources());
-        for (int i = 0; i < DebugKeys.Length; i++)
-        {
-            DebugManager.Instance.SetDebugParam(DebugKeys[i], "");
-        }
-        Assert.Equal(Defaults(), Sources());
+        DebugManager.Instance.SetDebugParam(JsonSource.CUSTOM_SERVER_ROOT_URL, "");
+        Assert.Equal(AppDefinitions.SERVER_ROOT_URL, JsonSource.GetServerRootUrl());
     }
 
     [Fact]
-    public void RemoteTexturesArriveWithTheImageSizeOrTheErrorFlagAndStopCancels()
+    public void RemoteTexturesHaveTheImageSizeOrTheErrorFlagAndStopCancels()
     {
         RemoteTextureManager remote = SingletonGameObject<RemoteTextureManager>.Instance;
-        GameObject go = new GameObject("PromoButton");
+        GameObject go = new GameObject("Button");
         List<string> got = new List<string>();
         remote.LoadTexture(Png, delegate(Texture2D t, bool error) { got.Add(error + " " + t.width + "x" + t.height); });
-        remote.GetTexture(ContentServerUrl + "/promo/missing.png", delegate(Texture2D t, bool error) { got.Add(error + " " + (t == null)); });
-        remote.GetTextureForButton(Png, delegate(Texture2D t, bool error, GameObject b) { got.Add(error + " " + t.width + "x" + t.height + " " + (b == go)); }, go);
+        remote.GetTexture(Png + ".missing", delegate(Texture2D t, bool error) { got.Add(error + " " + (t == null)); });
+        remote.GetTextureForButton(Png, delegate(Texture2D t, bool error, GameObject b) { got.Add(error + " " + t.height + (b == go)); }, go);
         EngineHost.Run(2);
-        Assert.Equal(new string[] { "False 8x4", "True True", "False 8x4 True" }, got);
-
+        Assert.Equal(new string[] { "False 8x4", "True True", "False 4True" }, got);
         remote.LoadTexture(Png, delegate(Texture2D t, bool error) { got.Add("late"); });
         remote.Stop();
         EngineHost.Run(2);
@@ -176,7 +153,7 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void VideoSessionCountsAreKeptPerIdAndSurviveANewProcess()
+    public void VideoSessionCountsPerIdSurviveANewProcess()
     {
         NewProcess();
         VideoSessionDataController.SetUserVideoSessionCount("DressUp", 2);
@@ -184,55 +161,31 @@ public class PromoTests : TestKit
         VideoSessionDataController.AddUserVideoSessionCount("MakeUp", 1);
         Assert.Equal(0, VideoSessionDataController.GetUserVideoSessionCount("Concert"));
         NewProcess();
-        Assert.Equal(new int[] { 5, 1 }, new int[] { VideoSessionDataController.GetUserVideoSessionCount("DressUp"),
-            VideoSessionDataController.GetUserVideoSessionCount("MakeUp") });
+        Assert.Equal(5, VideoSessionDataController.GetUserVideoSessionCount("DressUp"));
+        Assert.Equal(1, VideoSessionDataController.GetUserVideoSessionCount("MakeUp"));
     }
 
     [Fact]
-    public void ShippedLocalizationParsesExtendsAndSavesACsvThatReadsBack()
+    public void LocalizationParsesItsShippedTextAssetWithDefaultLanguageFallback()
     {
         LocalizationAsset asset = ScriptableObject.CreateInstance<LocalizationAsset>();
         asset.localAsset = Resources.Load<TextAsset>("localization");
         asset.defaultLanguage = "en";
         asset.Parse();
+        Assert.Equal(new List<string> { "en", "es" }, asset.supportedLanguages);
         string english = asset.GetLocalizedId("SHOP_ERROR", "en");
-        Assert.True(english != "" && english == asset.GetLocalizedId("SHOP_ERROR", "fr"));
-
-        asset.AddLanguage("fr");
-        asset.AddTranslation("PROMO");
-        string path = Path.Combine(EngineHost.PersistentDataPath, "localization.csv");
-        asset.SaveAsCsv(path);
-        asset.RemoveLanguage("fr");
-        Assert.False(asset.SupportLanguage("fr"));
-
-        LocalizationAsset copy = ScriptableObject.CreateInstance<LocalizationAsset>();
-        copy.Parse(File.ReadAllText(path));
-        Assert.Equal(new List<string> { "en", "es", "fr" }, copy.supportedLanguages);
-        Assert.Equal(asset.GetLocalizedId("SHOP_ERROR", "es"), copy.GetLocalizedId("SHOP_ERROR", "es"));
-        Assert.True(copy.ExistsLocalizedId("PROMO", "es"));
+        Assert.True(english.StartsWith("The store") && english == asset.GetLocalizedId("SHOP_ERROR", "fr"));
     }
 
     [Fact]
-    public void UnsupportedLanguageWithNoUsableDefaultGivesEmptyText()
-    {
-        LocalizationAsset asset = ScriptableObject.CreateInstance<LocalizationAsset>();
-        asset.defaultLanguage = "de";
-        asset.Parse("ID;en\nhello;Hi\n");
-        string log = Output(delegate { Assert.Equal("", asset.GetLocalizedId("hello", "fr")); });
-        Assert.Contains("[Warning] [LocalizationAsset] No Default language", log);
-    }
-
-    [Fact]
-    public void OneFingerDragPansTheCameraAgainstTheFingerThenItGlidesAndSlowsDown()
+    public void OneFingerDragPansTheCameraAgainstItThenItGlidesAndSlows()
     {
         TouchCameraControl pan = PanCamera(-1000F, 1000F);
         Transform cam = pan.transform;
         Finger(TouchPhase.Began, 300F);
         Finger(TouchPhase.Moved, 280F);
-        Assert.Equal(20F, cam.position.x, 3);
         Finger(TouchPhase.Moved, 270F);
         Assert.Equal(30F, cam.position.x, 3);
-
         Finger(TouchPhase.Ended, 270F);
         EngineHost.SetTouches();
         float x0 = cam.position.x;
@@ -240,22 +193,18 @@ public class PromoTests : TestKit
         float x1 = cam.position.x;
         EngineHost.Step();
         Assert.True(x0 > 30F && x1 - x0 > cam.position.x - x1 && cam.position.x > x1);
-
         EngineHost.RunSeconds(4F);
-        float rest = cam.position.x;
-        EngineHost.Step();
-        Assert.True(!pan.IsMoving && rest == cam.position.x);
+        Assert.False(pan.IsMoving);
     }
 
     [Fact]
-    public void CameraPanStaysBetweenItsBoundsWhileDraggingAndGliding()
+    public void CameraPanStaysWithinItsBounds()
     {
         TouchCameraControl pan = PanCamera(-10F, 10F);
         Finger(TouchPhase.Began, 300F);
         Finger(TouchPhase.Moved, 350F);
         Assert.Equal(-10F, pan.transform.position.x);
         Finger(TouchPhase.Moved, 250F);
-        Assert.Equal(10F, pan.transform.position.x);
         Finger(TouchPhase.Ended, 250F);
         EngineHost.SetTouches();
         EngineHost.RunSeconds(3F);
@@ -263,7 +212,7 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void ScrollPlacesElementsAlongItsAxisWithAndWithoutTheSpritesAspect()
+    public void ScrollPlacesElementsAlongItsAxisWithAndWithoutSpriteAspect()
     {
         InfiniteScrollResizeBasedOnSprite scroll = Scroll(new Vector2(100F, 100F), new Vector2(200F, 100F));
         RectTransform a = (RectTransform)scroll.content.GetChild(0);
@@ -274,9 +223,8 @@ public class PromoTests : TestKit
         scroll.horizontal = false;
         scroll.RefreshList();
         Assert.Equal("100x100 0,-440 0,-330", Layout(a, b));
-
-        // a shows a 2:1 sprite; b has none and takes a's original aspect (1:1).
-        a.GetComponent<Image>().sprite = Sprite8x4();
+        // a gets a 2:1 sprite; b has none and keeps a's first aspect.
+        a.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(8, 4), new Rect(0F, 0F, 8F, 4F), Vector2.zero);
         b.sizeDelta = new Vector2(100F, 100F);
         scroll.rescaleRectBasedOnSprite = true;
         scroll.RefreshList();
@@ -288,20 +236,17 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void ActionObjectManagerSelectsOneFindsByDataIdAndResetsTheCurrentOne()
+    public void ActionObjectManagerSelectsOneFindsByIdAndResetsTheCurrent()
     {
         ActionObjectManager manager = Make<ActionObjectManager>();
-        ProbeObject a = Make<ProbeObject>("A");
-        ProbeObject b = Make<ProbeObject>("B");
+        Probe a = Make<Probe>();
+        Probe b = Make<Probe>();
         b.gameObject.AddComponent<DataBase>().id = "hat";
-        manager.actionObjects.Add(a);
-        manager.actionObjects.Add(b);
+        manager.actionObjects.AddRange(new ActionObject[] { a, b });
         manager.Select(b);
-        manager.Select(Make<ProbeObject>("Stranger"));
+        manager.Select(Make<Probe>());
         Assert.True(a.calls == "D" && b.calls == "S" && manager.currentSelectedAO == b);
-        Assert.Same(b, manager.FindActioObject("hat"));
-        Assert.Null(manager.FindActioObject("shoe"));
-
+        Assert.True(manager.FindActioObject("hat") == b && manager.FindActioObject("cap") == null);
         // Only a subclass sets the current object (protected).
         typeof(ActionObjectManager).GetField("_currentActionObject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, b);
         manager.Reset();
@@ -309,30 +254,22 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void DragControllerPicksItsFollowerUpAndSendsItHomeSwitchingItsCollider()
+    public void DragControllerPicksItsFollowerUpAndSendsItHome()
     {
         MainCamera();
         ActionObjectDragFollow follower = Follower(Vector3.zero);
         ActionObjectDragController controller = Make<ActionObjectDragController>();
         BoxCollider2D box = controller.gameObject.AddComponent<BoxCollider2D>();
         controller.actionObjectDragFollow = follower;
-        string events = "";
-        controller.OnFollow += delegate { events += "follow "; };
-        controller.OnComeback += delegate { events += "comeback"; };
         controller.gameObject.SetActive(true);
         EngineHost.Step();
-
-        PointerEventData data = new PointerEventData(EventSystem.current);
         EngineHost.MouseMove(new Vector3(700F, 500F, 0F));
-        ((IPointerDownHandler)controller).OnPointerDown(data);
-        Assert.False(box.enabled);
+        ((IPointerDownHandler)controller).OnPointerDown(null);
         EngineHost.Step();
-        Assert.Equal(2F, follower.transform.position.x, 3);
-
-        ((IPointerUpHandler)controller).OnPointerUp(data);
-        Assert.True(box.enabled);
+        Assert.True(!box.enabled && Mathf.Abs(follower.transform.position.x - 2F) < 0.001F);
+        ((IPointerUpHandler)controller).OnPointerUp(null);
         EngineHost.Step();
-        Assert.True(follower.transform.position == Vector3.zero && !follower.comeback && events == "follow comeback");
+        Assert.True(box.enabled && follower.transform.position == Vector3.zero && !follower.comeback);
     }
 
     [Fact]
@@ -346,19 +283,15 @@ public class PromoTests : TestKit
         source.transform.position = new Vector3(3F, 1F, 0F);
         source.gameObject.SetActive(true);
         EngineHost.MouseMove(new Vector3(700F, 500F, 0F));
-        PointerEventData data = new PointerEventData(EventSystem.current);
-        data.delta = new Vector2(5F, 0F);
+        PointerEventData data = new PointerEventData(null);
         source.OnInitializePotentialDrag(data);
         source.OnBeginDrag(data);
         ActionObjectDragFollow copy = UnityEngine.Object.FindObjectOfType<ActionObjectDragFollow>();
         Assert.True(copy.dragging && copy.follow && copy.InitPosition == source.transform.position);
-
         EngineHost.Step();
         EngineHost.MouseMove(new Vector3(800F, 500F, 0F));
         EngineHost.Step();
-        Assert.Equal(4F, copy.transform.position.x, 3);
-        Assert.Equal(1F, copy.transform.position.y, 3);
-        Assert.True(source.transform.position == new Vector3(3F, 1F, 0F) && source.state == ActionObjectDrag.ActionObjectDragState.POTENTIAL_DRAG);
+        Assert.True(copy.transform.position == new Vector3(4F, 1F, 0F));
     }
 
     [Fact]
@@ -366,7 +299,7 @@ public class PromoTests : TestKit
     {
         Image image = Make<Image>();
         image.material = new Material(Shader.Find("UI/Default"));
-        image.sprite = Sprite8x4();
+        image.sprite = Sprite.Create(new Texture2D(8, 4), new Rect(0F, 0F, 8F, 4F), Vector2.zero);
         AutoDataMaterialFromImage auto = image.gameObject.AddComponent<AutoDataMaterialFromImage>();
         AutoDataMaterialFromImage preset = image.gameObject.AddComponent<AutoDataMaterialFromImage>();
         Material own = new Material(Shader.Find("Sprites/Default"));

@@ -450,10 +450,8 @@ public abstract class TestKit
     }
 
     // region promo
-    /// <summary>The content-server folder copied to the output, as the file:// URL the debug params take.</summary>
     public static string ContentServerUrl { get { return "file://" + AppContext.BaseDirectory + "stubs/ContentServer"; } }
 
-    /// <summary>Points JsonSource at the content-server folder and lets HomeCollectionManager read its config.</summary>
     public static HomeCollectionManager LoadHomeCollection()
     {
         DebugManager.Instance.activeDebug = true;
@@ -464,7 +462,7 @@ public abstract class TestKit
         return home;
     }
 
-    /// <summary>Camera tagged MainCamera at z -10 on a 1000x1000 screen: 0.01 world units per pixel.</summary>
+    // 0.01 world units per pixel; screen (500, 500) is world (0, 0).
     public static Camera MainCamera()
     {
         EngineHost.SetScreen(1000, 1000);
@@ -474,7 +472,6 @@ public abstract class TestKit
         return camera;
     }
 
-    /// <summary>A started TouchCameraControl camera on a 640-pixel-wide screen (one unit per pixel), bounded in x.</summary>
     public static TouchCameraControl PanCamera(float minX, float maxX)
     {
         EngineHost.SetScreen(640, 1136);
@@ -489,26 +486,23 @@ public abstract class TestKit
         return pan;
     }
 
-    /// <summary>A scroll over a 1000x1000 content holding one Image element per size.</summary>
     public static InfiniteScrollResizeBasedOnSprite Scroll(params Vector2[] sizes)
     {
-        InfiniteScrollResizeBasedOnSprite scroll = Make<InfiniteScrollResizeBasedOnSprite>("Scroll");
+        InfiniteScrollResizeBasedOnSprite scroll = Make<InfiniteScrollResizeBasedOnSprite>();
         scroll.content = new GameObject("Content").AddComponent<RectTransform>();
         scroll.content.sizeDelta = new Vector2(1000F, 1000F);
-        for (int i = 0; i < sizes.Length; i++)
+        foreach (Vector2 size in sizes)
         {
-            RectTransform item = new GameObject("Item" + i).AddComponent<RectTransform>();
-            item.gameObject.AddComponent<UnityEngine.UI.Image>();
-            item.SetParent(scroll.content, false);
-            item.sizeDelta = sizes[i];
+            RectTransform item = Make<UnityEngine.UI.Image>("Item", scroll.content.gameObject).gameObject.AddComponent<RectTransform>();
+            item.gameObject.SetActive(true);
+            item.sizeDelta = size;
         }
         return scroll;
     }
 
-    /// <summary>A live follower that snaps to its target in one step (damping x frame time >= 1).</summary>
     public static ActionObjectDragFollow Follower(Vector3 home)
     {
-        ActionObjectDragFollow follower = Make<ActionObjectDragFollow>("Follower");
+        ActionObjectDragFollow follower = Make<ActionObjectDragFollow>();
         follower.transform.position = home;
         follower.InitPosition = home;
         follower.damping = 99F;
