@@ -146,7 +146,7 @@ public class DressupActionObjectController : ActionObjectManager
     /// A tap on an item: it becomes the selected one, and a wardrobe, girl or photo goes to the main
     /// action zone.
     /// </summary>
-    protected virtual void OnItemClicked(ActionObject ao)
+    private void OnItemClicked(ActionObject ao)
     {
         if (!_active || ao == null)
         {
@@ -201,8 +201,8 @@ public class DressupActionObjectController : ActionObjectManager
     }
 
     /// <summary>
-    /// Old items leave the content at once (Destroy only acts at the end of the frame), so the
-    /// scroll lays out the new ones only.
+    /// Old items are switched off at once (Destroy only acts at the end of the frame), so the scroll
+    /// lays out the new ones only.
     /// </summary>
     private void ClearItems()
     {
@@ -210,7 +210,7 @@ public class DressupActionObjectController : ActionObjectManager
         {
             if (actionObjects[i] != null)
             {
-                actionObjects[i].transform.SetParent(null, false);
+                actionObjects[i].gameObject.SetActive(false);
                 Destroy(actionObjects[i].gameObject);
             }
         }

@@ -35,99 +35,75 @@ public abstract class TestKit
     // region framework
 
     // region dress-up
-    /// <summary>The dress-up scene's objects, as DressupScene() wires them.</summary>
-    public class DressupRig
-    {
-        public GameObject root;
-        public DressupScene scene;
-        public DressupSetup setup;
-        public DressupSceneConfig config;
-        public DressupMainActionZone main;
-        public PuppetSetup puppet;
-        public GarmentActionZone zone;
-        public PuppetZoneClear clearTop;
-        public com.CYNORIX.PopUpsManager.PopupConfirmationLayer confirmation;
-        public com.CYNORIX.PopUpsManager.PopUpInfoLayer info;
-        public UnityEngine.UI.Button annaButton, beaButton, photoButton;
-    }
-
     /// <summary>
-    /// The dress-up scene wired as its scene file, inactive (activate root and Step to start it). Camera at
-    /// one world unit per pixel; puppet zones Hair, Top, Bottom (no Shoes) at 0,40 under the garment zone
-    /// (trigger 300x560, garments only, acts on entry); clear button of Top at 200,100; wardrobes "casual"
-    /// [top, bottom] and "party" [dress (hides Bottom, shows SkinLegs), hat]; girls anna (Long hair,
-    /// default) and bea (Short) with the photo item in the girls scroll; GUI with both popups.
+    /// The dress-up scene as its scene file wires it, inactive. One world unit per pixel; puppet zones Hair, Top, Bottom;
+    /// garment zone at 0,40 (trigger 300x560, garments, acts on entry); Top clear button at 200,100; wardrobes casual
+    /// [top, bottom], party [dress (hides Bottom, shows SkinLegs), hat]; buttons anna (Long hair, default), bea (Short),
+    /// photo. Curtain and garment scroll (at x 0) share the root's Animator.
     /// </summary>
-    public static DressupRig DressupScene()
+    public static DressupScene DressupRig()
     {
         MainCamera().orthographicSize = 500F;
-        DressupRig rig = new DressupRig();
-        rig.root = new GameObject("DressupScene");
-        rig.root.SetActive(false);
-        com.CYNORIX.PopUpsManager.PopUpsSource popups = rig.root.AddComponent<com.CYNORIX.PopUpsManager.PopUpsSource>();
-        rig.root.AddComponent<com.CYNORIX.GameManagerFramework.Base.MainGUI>().popupSource = popups;
-        rig.confirmation = Make<com.CYNORIX.PopUpsManager.PopupConfirmationLayer>("Confirmation", rig.root);
-        rig.confirmation.popupId = PopupDefs.POPUP_CONFIRMATION;
-        rig.confirmation.text = rig.confirmation.gameObject.AddComponent<UnityEngine.UI.Text>();
-        rig.info = Make<com.CYNORIX.PopUpsManager.PopUpInfoLayer>("Info", rig.root);
-        rig.info.popupId = PopupDefs.POPUP_INFO;
-        rig.info.text = rig.info.gameObject.AddComponent<UnityEngine.UI.Text>();
-        popups.layers.Add(rig.confirmation);
-        popups.layers.Add(rig.info);
-
-        rig.scene = rig.root.AddComponent<DressupScene>();
-        rig.scene.sceneName = "DressUp";
-        rig.scene.help = Child(rig.root, "Help");
-        rig.setup = rig.scene.dressupSetup = rig.root.AddComponent<DressupSetup>();
-        rig.setup.garmentsScrollAnimator = rig.root.AddComponent<Animator>();
-        rig.config = rig.setup.dressupConfig = rig.root.AddComponent<DressupSceneConfig>();
+        GameObject root = new GameObject("DressupScene");
+        root.SetActive(false);
+        DressupScene scene = root.AddComponent<DressupScene>();
+        scene.sceneName = "DressUp";
+        scene.help = new GameObject("Help");
+        DressupSetup setup = scene.dressupSetup = root.AddComponent<DressupSetup>();
+        DressupSceneConfig config = setup.dressupConfig = root.AddComponent<DressupSceneConfig>();
         GarmentConfigStatic dress = DressupGarment("dress", PuppetZone.Top);
         dress.zoneDeactivateList.Add(PuppetZone.Bottom);
         dress.skinActivationList.Add(PuppetSkinZone.SkinLegs);
-        rig.config.wardrobesConfig.Add(DressupWardrobe("casual", DressupGarment("top", PuppetZone.Top), DressupGarment("bottom", PuppetZone.Bottom)));
-        rig.config.wardrobesConfig.Add(DressupWardrobe("party", dress, DressupGarment("hat", PuppetZone.Hair)));
-        rig.config.defaultWardrobe = rig.config.wardrobesConfig[0];
-        rig.config.defaultGirl = DressupGirl("anna", HairVariant.Long);
-        DressupStateInit state = rig.root.AddComponent<DressupStateInit>();
-        state.sceneConfig = rig.config;
-        state.sceneSetup = rig.setup;
-        rig.scene.states.Add(state);
+        config.wardrobesConfig.Add(config.defaultWardrobe = DressupWardrobe("casual", DressupGarment("top", PuppetZone.Top), DressupGarment("bottom", PuppetZone.Bottom)));
+        config.wardrobesConfig.Add(DressupWardrobe("party", dress, DressupGarment("hat", PuppetZone.Hair)));
+        config.defaultGirl = DressupGirl("anna", HairVariant.Long);
+        DressupStateInit state = root.AddComponent<DressupStateInit>();
+        state.sceneConfig = config;
+        state.sceneSetup = setup;
+        scene.states.Add(state);
 
-        rig.puppet = DressupPuppet(rig.root);
-        rig.main = rig.setup.dressupMainActionZone = Make<DressupMainActionZone>("Main", rig.root);
-        rig.main.scene = rig.scene;
-        rig.main.sceneSetup = rig.setup;
-        rig.main.puppetSetup = rig.puppet;
-        rig.main.popupSource = popups;
-        rig.main.photoSessionManager = rig.main.gameObject.AddComponent<PhotoSessionManager>();
-        rig.main.curtainAnimator = rig.main.gameObject.AddComponent<Animator>();
-        rig.main.audioIdDropInZone = "drop";
-        rig.main.gameObject.SetActive(true);
-        rig.zone = Make<GarmentActionZone>("GarmentZone", rig.root);
-        rig.zone.transform.localPosition = new Vector3(0F, 40F, 0F);
-        rig.zone.GetComponent<BoxCollider2D>().isTrigger = true;
-        rig.zone.GetComponent<BoxCollider2D>().size = new Vector2(300F, 560F);
-        rig.zone.allowedActionObjectTypes.Add(ActionObjectType.GARMENT);
-        rig.zone.mainActionZone = rig.main;
-        rig.zone.gameObject.AddComponent<ParticlesController>();
-        rig.zone.gameObject.AddComponent<ParticleSystem>();
-        rig.zone.gameObject.SetActive(true);
-        rig.clearTop = Make<PuppetZoneClear>("ClearTop", rig.root);
-        rig.clearTop.transform.localPosition = new Vector3(200F, 100F, 0F);
-        rig.clearTop.GetComponent<BoxCollider2D>().size = new Vector2(60F, 60F);
-        rig.clearTop.puppetSetup = rig.puppet;
-        rig.clearTop.puppetZones.Add(PuppetZone.Top);
-        rig.clearTop.gameObject.SetActive(true);
+        DressupMainActionZone main = setup.dressupMainActionZone = root.AddComponent<DressupMainActionZone>();
+        main.scene = scene;
+        main.sceneSetup = setup;
+        main.puppetSetup = DressupPuppet(root);
+        main.photoSessionManager = root.AddComponent<PhotoSessionManager>();
+        main.curtainAnimator = setup.garmentsScrollAnimator = root.AddComponent<Animator>();
+        main.audioIdDropInZone = "drop";
+        main.popupSource = root.AddComponent<com.CYNORIX.PopUpsManager.PopUpsSource>();
+        root.AddComponent<com.CYNORIX.GameManagerFramework.Base.MainGUI>().popupSource = main.popupSource;
+        com.CYNORIX.PopUpsManager.PopupConfirmationLayer confirmation = Make<com.CYNORIX.PopUpsManager.PopupConfirmationLayer>("Confirmation", root);
+        confirmation.popupId = PopupDefs.POPUP_CONFIRMATION;
+        confirmation.text = confirmation.gameObject.AddComponent<UnityEngine.UI.Text>();
+        com.CYNORIX.PopUpsManager.PopUpInfoLayer info = Make<com.CYNORIX.PopUpsManager.PopUpInfoLayer>("Info", root);
+        info.popupId = PopupDefs.POPUP_INFO;
+        info.text = info.gameObject.AddComponent<UnityEngine.UI.Text>();
+        main.popupSource.layers.Add(confirmation);
+        main.popupSource.layers.Add(info);
 
-        rig.setup.wardrobesController = DressupScroll(rig, "Wardrobes", new Vector3(-430F, 0F, 0F), false, DressupItem(null, ActionObjectType.WARDROBE, null).gameObject);
-        rig.setup.garmentsController = DressupScroll(rig, "Garments", new Vector3(0F, -330F, 0F), true, DressupItem(null, ActionObjectType.GARMENT, null).gameObject);
-        rig.setup.girlsController = DressupScroll(rig, "Girls", new Vector3(430F, 0F, 0F), false, null);
-        RectTransform girls = rig.setup.girlsController.scrollContent;
-        rig.annaButton = DressupItem(girls, ActionObjectType.GIRL, rig.config.defaultGirl);
-        rig.beaButton = DressupItem(girls, ActionObjectType.GIRL, DressupGirl("bea", HairVariant.Short));
-        rig.photoButton = DressupItem(girls, ActionObjectType.PHOTO, null);
-        rig.scene.buttons = new UnityEngine.UI.Button[] { rig.annaButton, rig.beaButton, rig.photoButton };
-        return rig;
+        GarmentActionZone zone = Make<GarmentActionZone>("GarmentZone", root);
+        zone.transform.localPosition = new Vector3(0F, 40F, 0F);
+        BoxCollider2D box = zone.GetComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(300F, 560F);
+        zone.allowedActionObjectTypes.Add(ActionObjectType.GARMENT);
+        zone.mainActionZone = main;
+        zone.gameObject.AddComponent<ParticlesController>();
+        zone.gameObject.AddComponent<ParticleSystem>();
+        zone.gameObject.SetActive(true);
+        PuppetZoneClear clear = Make<PuppetZoneClear>("ClearTop", root);
+        clear.transform.localPosition = new Vector3(200F, 100F, 0F);
+        clear.GetComponent<BoxCollider2D>().size = new Vector2(60F, 60F);
+        clear.puppetSetup = main.puppetSetup;
+        clear.puppetZones.Add(PuppetZone.Top);
+        clear.gameObject.SetActive(true);
+
+        setup.wardrobesController = DressupScroll(main, -430F, 0F, DressupItem(null, ActionObjectType.WARDROBE, null).gameObject);
+        setup.garmentsController = DressupScroll(main, 0F, -330F, DressupItem(null, ActionObjectType.GARMENT, null).gameObject);
+        setup.girlsController = DressupScroll(main, 430F, 0F, null);
+        RectTransform girls = setup.girlsController.scrollContent;
+        scene.buttons = new UnityEngine.UI.Button[] { DressupItem(girls, ActionObjectType.GIRL, config.defaultGirl),
+            DressupItem(girls, ActionObjectType.GIRL, DressupGirl("bea", HairVariant.Short)), DressupItem(girls, ActionObjectType.PHOTO, null) };
+        return scene;
     }
 
     public static GarmentConfigStatic DressupGarment(string id, PuppetZone zone)
@@ -147,7 +123,6 @@ public abstract class TestKit
     {
         WardrobeConfigStatic wardrobe = ScriptableObject.CreateInstance<WardrobeConfigStatic>();
         wardrobe.id = id;
-        wardrobe.actionObjectType = ActionObjectType.WARDROBE;
         wardrobe.garmentList.AddRange(garments);
         return wardrobe;
     }
@@ -160,110 +135,95 @@ public abstract class TestKit
         girl.skinMaterial = Resources.Load<Material>("skin_" + id);
         girl.hairVariant = hair;
         girl.animIdle = "Idle_" + id;
-        girl.animTargetTrigger = "Happy";
         return girl;
     }
 
-    /// <summary>A puppet with zones Hair, Top, Bottom, the four skin zones and hair objects Short and Long.</summary>
+    /// <summary>A live puppet: zones Hair, Top, Bottom, four skin zones, hair objects Short and Long.</summary>
     public static PuppetSetup DressupPuppet(GameObject parent)
     {
         PuppetSetup puppet = Make<PuppetSetup>("Puppet", parent);
-        puppet.transform.localPosition = new Vector3(0F, 40F, 0F);
         puppet.puppetAnimator = puppet.gameObject.AddComponent<Animator>();
-        for (int i = 0; i < 3; i++)
-        {
-            PuppetZoneConfig zone = new PuppetZoneConfig();
-            zone.zone = (PuppetZone)i;
-            zone.zoneRenderer = Child(puppet.gameObject, zone.zone.ToString()).AddComponent<SpriteRenderer>();
-            puppet.puppetZoneList.Add(zone);
-        }
         for (int i = 0; i < 4; i++)
         {
             PuppetSkinZoneConfig skin = new PuppetSkinZoneConfig();
             skin.zone = (PuppetSkinZone)i;
-            skin.zoneRenderer = Child(puppet.gameObject, skin.zone.ToString()).AddComponent<SpriteRenderer>();
+            skin.zoneRenderer = Child(puppet.gameObject, "Skin" + i).AddComponent<SpriteRenderer>();
             puppet.puppetSkinZoneList.Add(skin);
-        }
-        for (int i = 0; i < 2; i++)
-        {
-            HairVariantConfig hair = new HairVariantConfig();
-            hair.hairVariant = (HairVariant)i;
-            hair.gameObject = Child(puppet.gameObject, "Hair" + hair.hairVariant);
-            puppet.hairZoneList.Add(hair);
+            if (i < 3)
+            {
+                PuppetZoneConfig zone = new PuppetZoneConfig();
+                zone.zone = (PuppetZone)i;
+                zone.zoneRenderer = Child(puppet.gameObject, "Zone" + i).AddComponent<SpriteRenderer>();
+                puppet.puppetZoneList.Add(zone);
+            }
+            if (i < 2)
+            {
+                HairVariantConfig hair = new HairVariantConfig();
+                hair.hairVariant = (HairVariant)i;
+                hair.gameObject = Child(puppet.gameObject, "Hair" + i);
+                puppet.hairZoneList.Add(hair);
+            }
         }
         puppet.gameObject.SetActive(true);
         return puppet;
     }
 
-    private static DressupActionObjectController DressupScroll(DressupRig rig, string name, Vector3 position, bool horizontal, GameObject itemPrefab)
+    private static DressupActionObjectController DressupScroll(DressupMainActionZone main, float x, float y, GameObject itemPrefab)
     {
-        DressupActionObjectController controller = Make<DressupActionObjectController>(name, rig.root);
-        controller.transform.localPosition = position;
+        DressupActionObjectController controller = Make<DressupActionObjectController>("Scroll", main.gameObject);
+        controller.transform.localPosition = new Vector3(x, y, 0F);
         controller.itemPrefab = itemPrefab;
-        controller.mainActionZone = rig.main;
+        controller.mainActionZone = main;
         controller.scrollContent = Child(controller.gameObject, "Content").AddComponent<RectTransform>();
-        controller.scrollContent.sizeDelta = horizontal ? new Vector2(800F, 110F) : new Vector2(110F, 600F);
+        controller.scrollContent.sizeDelta = x == 0F ? new Vector2(800F, 110F) : new Vector2(110F, 600F);
         InfiniteScrollResizeBasedOnSprite scroll = controller.gameObject.AddComponent<InfiniteScrollResizeBasedOnSprite>();
         scroll.content = controller.scrollContent;
-        scroll.horizontal = horizontal;
+        scroll.horizontal = x == 0F;
         scroll.padding = 10F;
         controller.infiniteScroll = scroll;
         controller.gameObject.SetActive(true);
         return controller;
     }
 
-    /// <summary>
-    /// A scroll item: under content when given (placed in the scene, with its config), else an asset
-    /// set up by WardrobePrefabSetup (WARDROBE) or GarmentPrefabSetup (GARMENT, a dragged 100x100 box).
-    /// </summary>
+    /// <summary>An item placed under content, or else an asset for Wardrobe/GarmentPrefabSetup (a garment is a 100x100 box).</summary>
     private static UnityEngine.UI.Button DressupItem(RectTransform content, ActionObjectType type, ToolConfigStatic config)
     {
-        GameObject item = content == null ? EngineHost.CreateAsset(type + "Item") : Child(content.gameObject, type.ToString());
+        GameObject item = content == null ? EngineHost.CreateAsset("Item") : Child(content.gameObject, type.ToString());
         item.AddComponent<RectTransform>();
         UnityEngine.UI.Image image = item.AddComponent<UnityEngine.UI.Image>();
         DataToolConfigStatic data = item.AddComponent<DataToolConfigStatic>();
         data.toolConfigStatic = config;
-        ActionObject ao;
+        ActionObject ao = type == ActionObjectType.GARMENT ? item.AddComponent<ActionObjectCollision>() : item.AddComponent<ActionObject>();
+        ao.type = type;
         if (type == ActionObjectType.GARMENT)
         {
-            ActionObjectCollision drag = item.AddComponent<ActionObjectCollision>();
-            drag.damping = 10F;
+            ((ActionObjectCollision)ao).damping = 10F;
             item.GetComponent<BoxCollider2D>().size = new Vector2(100F, 100F);
-            ao = drag;
-            GarmentPrefabSetup setup = item.AddComponent<GarmentPrefabSetup>();
-            setup.image = image;
-            setup.data = data;
-            setup.actionObject = ao;
+            GarmentPrefabSetup garment = item.AddComponent<GarmentPrefabSetup>();
+            garment.image = image;
+            garment.data = data;
+            garment.actionObject = ao;
         }
-        else
+        else if (content == null)
         {
-            ao = item.AddComponent<ActionObject>();
-            ao.type = type;
-            if (content == null)
-            {
-                WardrobePrefabSetup setup = item.AddComponent<WardrobePrefabSetup>();
-                setup.image = image;
-                setup.data = data;
-                setup.actionObject = ao;
-            }
+            WardrobePrefabSetup wardrobe = item.AddComponent<WardrobePrefabSetup>();
+            wardrobe.image = image;
+            wardrobe.data = data;
+            wardrobe.actionObject = ao;
         }
         return item.AddComponent<UnityEngine.UI.Button>();
     }
 
-    /// <summary>
-    /// Drags item by input onto a world point as the EventSystem would (potential drag, begin drag
-    /// upwards, ten moves) and holds it there for frames more; no release.
-    /// </summary>
+    /// <summary>Drags item by input onto a world point (potential drag, begin drag upwards, ten moves), holds, no release.</summary>
     public static void DressupDrag(ActionObjectCollision item, Vector3 worldTarget, int holdFrames)
     {
-        Camera camera = Camera.main;
-        Vector3 from = camera.WorldToScreenPoint(item.transform.position);
-        Vector3 to = camera.WorldToScreenPoint(worldTarget);
+        Vector3 from = Camera.main.WorldToScreenPoint(item.transform.position);
+        Vector3 to = Camera.main.WorldToScreenPoint(worldTarget);
         UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(null);
         data.position = from;
+        data.delta = new Vector2(0F, 12F);
         EngineHost.MouseDown(from);
         ((UnityEngine.EventSystems.IInitializePotentialDragHandler)item).OnInitializePotentialDrag(data);
-        data.delta = new Vector2(0F, 12F);
         ((UnityEngine.EventSystems.IBeginDragHandler)item).OnBeginDrag(data);
         for (int i = 1; i <= 10 + holdFrames; i++)
         {
