@@ -163,6 +163,7 @@ public class PromoTests : TestKit
         NewProcess();
         Assert.Equal(5, VideoSessionDataController.GetUserVideoSessionCount("DressUp"));
         Assert.Equal(1, VideoSessionDataController.GetUserVideoSessionCount("MakeUp"));
+        NewProcess(); // the next test starts with no counts in memory
     }
 
     [Fact]
