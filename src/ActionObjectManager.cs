@@ -41,6 +41,7 @@ public class ActionObjectManager : CustomMono
 					
 	                actionObjects[i].Select();
 	                currentSelectedAO = ob;
+	                _currentActionObject = ob;
 				}
 				else
 				{

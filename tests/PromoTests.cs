@@ -248,8 +248,6 @@ public class PromoTests : TestKit
         manager.Select(Make<Probe>());
         Assert.True(a.calls == "D" && b.calls == "S" && manager.currentSelectedAO == b);
         Assert.True(manager.FindActioObject("hat") == b && manager.FindActioObject("cap") == null);
-        // Only a subclass sets the current object (protected).
-        typeof(ActionObjectManager).GetField("_currentActionObject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, b);
         manager.Reset();
         Assert.True(a.calls == "D" && b.calls == "SR");
     }
