@@ -5,11 +5,6 @@ using UnityEngine;
 /// </summary>
 public class ActionZone : CustomMono
 {
-    protected override void Awake()
-    {
-        base.Awake();
-    }
-
     /// <summary>
     /// Hook: subclasses decide what the object does here. The base zone ignores it.
     /// </summary>

@@ -7,9 +7,4 @@ public class DataMaterial : DataBase
 {
     public Material material;
     public Sprite sprite;
-
-    protected override void Awake()
-    {
-        base.Awake();
-    }
 }
