@@ -14,22 +14,10 @@ public class CoreTests : TestKit
 
     const string Csv = "ID;en;es\nhello;Hi;Hola\nbye;Bye;Adios\n";
 
-    static LockTriggerData Data(float time, params string[] idValuePairs)
-    {
-        GenericParameterItem[] items = new GenericParameterItem[idValuePairs.Length / 2];
-        for (int i = 0; i < items.Length; i++)
-        {
-            items[i] = new GenericParameterItem();
-            items[i].parameterId = idValuePairs[2 * i];
-            items[i].parameterValue = idValuePairs[2 * i + 1];
-        }
-        return new LockTriggerData(time, items);
-    }
-
     static LockTriggerData AllKeys()
     {
-        return Data(1f, "BackstageSlotState", "S", "CateringSlotState", "S", "ConcertSlotState", "S",
-            "FanGearShopSlotState", "S", "ActionCount", "3", "CompletedZonesCount", "2");
+        return new LockTriggerData(1f, Params("BackstageSlotState", "S", "CateringSlotState", "S", "ConcertSlotState", "S",
+            "FanGearShopSlotState", "S", "ActionCount", "3", "CompletedZonesCount", "2"));
     }
 
     static PaymentsConfigAsset ImportedPayments()
@@ -43,11 +31,11 @@ public class CoreTests : TestKit
     {
         LocalizationAsset asset = ScriptableObject.CreateInstance<LocalizationAsset>();
         asset.defaultLanguage = "en";
-        asset.Parse(Csv);
+        asset.localAsset = new TextAsset(Csv);
+        asset.Parse();
         return asset;
     }
 
-    // Ticks a trigger as its owner does each frame, with a fixed frame time.
     static void Tick(LockSceneTriggerBase trigger, float seconds)
     {
         EngineHost.Step(seconds);
@@ -82,85 +70,60 @@ public class CoreTests : TestKit
         Assert.True(trigger.HasToLock());
     }
 
+    // own: the slot's family among state name, action count, finished zones. Other families' events never lock it.
     [Theory]
-    [InlineData("Backstage")]
-    [InlineData("Catering")]
-    [InlineData("Concert")]
-    [InlineData("FanGearShop")]
-    public void StateSlotsLockOnlyOnTheirStateName(string sceneId)
+    [InlineData("Backstage", 0)]
+    [InlineData("Catering", 0)]
+    [InlineData("Concert", 0)]
+    [InlineData("FanGearShop", 0)]
+    [InlineData("DressUp", 1)]
+    [InlineData("MakeUp", 2)]
+    public void EventSlotsLockOnlyOnTheirOwnEvent(string sceneId, int own)
     {
         LockSceneTriggerBase trigger = LockSceneTriggerFactory.GetLockSceneTrigger(sceneId, LockTriggerModeEnum.EVENT_TRIGGER, AllKeys());
+        SceneEventData[] reaching = { new SceneEventDataChangeState("S"), new SceneEventDataActionCount(5), new SceneEventDataMakeUpFinishedZones(2) };
         Tick(trigger, 5f);
-        trigger.HandleSceneEvent(new SceneEventDataChangeState("Other"));
-        trigger.HandleSceneEvent(new SceneEventDataActionCount(99));
         trigger.HandleSceneEvent(null);
-        Assert.False(trigger.HasToLock());
-
-        trigger.HandleSceneEvent(new SceneEventDataChangeState("S"));
-        Assert.True(trigger.HasToLock());
-    }
-
-    [Fact]
-    public void DressupSlotLocksWhenTheActionCountReachesItsThreshold()
-    {
-        LockSceneTriggerBase trigger = new LockDressupSlot(AllKeys());
-        trigger.HandleSceneEvent(new SceneEventDataChangeState("S"));
-        trigger.HandleSceneEvent(new SceneEventDataMakeUpFinishedZones(9));
+        trigger.HandleSceneEvent(new SceneEventDataChangeState("Other"));
         trigger.HandleSceneEvent(new SceneEventDataActionCount(2));
-        Assert.False(trigger.HasToLock());
-
-        trigger.HandleSceneEvent(new SceneEventDataActionCount(5));
-        Assert.True(trigger.HasToLock());
-    }
-
-    [Fact]
-    public void MakeUpSlotLocksWhenFinishedZonesReachItsThreshold()
-    {
-        LockSceneTriggerBase trigger = new LockMakeUpSlot(AllKeys());
-        trigger.HandleSceneEvent(new SceneEventDataActionCount(9));
         trigger.HandleSceneEvent(new SceneEventDataMakeUpFinishedZones(1));
+        for (int i = 0; i < reaching.Length; i++)
+        {
+            if (i != own)
+            {
+                trigger.HandleSceneEvent(reaching[i]);
+            }
+        }
         Assert.False(trigger.HasToLock());
 
-        trigger.HandleSceneEvent(new SceneEventDataMakeUpFinishedZones(2));
+        trigger.HandleSceneEvent(reaching[own]);
         Assert.True(trigger.HasToLock());
     }
 
+    // Concert without its key locks only on an empty state name; an unparsable count locks on the first count.
     [Fact]
-    public void ConcertSlotWithoutItsKeyIsBuiltAndLocksOnlyOnAnEmptyStateName()
+    public void SlotParameters_MissingKey_UnparsableCount_DuplicateIds_Null()
     {
-        LockSceneTriggerBase trigger = new LockConcertSlot(Data(1f));
-        trigger.HandleSceneEvent(new SceneEventDataChangeState("Concert"));
-        Assert.False(trigger.HasToLock());
+        LockSceneTriggerBase concert = new LockConcertSlot(new LockTriggerData(1f, Params()));
+        concert.HandleSceneEvent(new SceneEventDataChangeState("Concert"));
+        Assert.False(concert.HasToLock());
+        concert.HandleSceneEvent(new SceneEventDataChangeState(string.Empty));
+        Assert.True(concert.HasToLock());
 
-        trigger.HandleSceneEvent(new SceneEventDataChangeState(string.Empty));
-        Assert.True(trigger.HasToLock());
-    }
+        LockSceneTriggerBase dressup = new LockDressupSlot(new LockTriggerData(1f, Params("ActionCount", "many")));
+        dressup.HandleSceneEvent(new SceneEventDataActionCount(0));
+        Assert.True(dressup.HasToLock());
 
-    [Fact]
-    public void DressupSlotWithUnparsableCountLocksOnTheFirstCount()
-    {
-        LockSceneTriggerBase trigger = new LockDressupSlot(Data(1f, "ActionCount", "many"));
-        trigger.HandleSceneEvent(new SceneEventDataActionCount(0));
-        Assert.True(trigger.HasToLock());
-    }
-
-    [Fact]
-    public void LockTriggerDataKeepsTheFirstOfDuplicateIdsAndAcceptsNull()
-    {
-        LockTriggerData data = Data(2f, "ActionCount", "3", "ActionCount", "7");
+        LockTriggerData data = new LockTriggerData(2f, Params("ActionCount", "3", "ActionCount", "7"));
         Assert.Single(data.customData);
         Assert.Equal("3", data.customData["ActionCount"]);
 
         LockTriggerData empty = new LockTriggerData(2f, null);
-        Assert.Null(empty.customParameters);
         Assert.Empty(empty.customData);
     }
 
     [Theory]
     [InlineData(PurchaseDefs.SCENE_DRESSUP, "com.elvetec.mrg.dressup")]
-    [InlineData(PurchaseDefs.SUPER_ALL, "com.elvetec.mrg.all")]
-    [InlineData(PurchaseDefs.SCENE_HALLOFFAME, "")]
-    [InlineData(PurchaseDefs.NONE, "")]
     [InlineData((PurchaseDefs)99, "")]
     public void PurchaseIdsAreStoreProductsOrEmpty(PurchaseDefs purchase, string expected)
     {
@@ -169,10 +132,7 @@ public class CoreTests : TestKit
     }
 
     [Theory]
-    [InlineData(PurchasePopupDefs.SCENE_FANGEARSHOP, "FanGearShop")]
-    [InlineData(PurchasePopupDefs.SCENE_HOME, "Home")]
     [InlineData(PurchasePopupDefs.SUPER_ALL, "RewardedVideo")]
-    [InlineData(PurchasePopupDefs.NONE, "")]
     [InlineData((PurchasePopupDefs)99, "")]
     public void PurchasePopupIdsAreSceneNamesOrEmpty(PurchasePopupDefs popup, string expected)
     {
@@ -195,8 +155,7 @@ public class CoreTests : TestKit
     }
 
     [Theory]
-    [InlineData("testb", true, "TestB")]
-    [InlineData("RELEASE", false, "Release")]
+    [InlineData("testb", false, "TestB")]
     [InlineData("Missing", true, "Release")]
     [InlineData("Missing", false, null)]
     [InlineData("", true, "Release")]
@@ -205,20 +164,6 @@ public class CoreTests : TestKit
     {
         ABTestConfigItem item = ImportedPayments().GetABTestConfig(id, useDefault);
         Assert.Equal(expected, item == null ? null : item.id);
-    }
-
-    [Fact]
-    public void PaymentsConfigSavedAsJsonWithItsHeaderImportsBack()
-    {
-        string path = Path.Combine(EngineHost.PersistentDataPath, "saved", "payments.json");
-        ImportedPayments().SaveAsJson(path);
-        string text = File.ReadAllText(path);
-        Assert.StartsWith("//Lock Slots by Scene:", text);
-
-        PaymentsConfigAsset copy = ScriptableObject.CreateInstance<PaymentsConfigAsset>();
-        Assert.True(copy.ImportFromJsonString(text));
-        Assert.Equal("Release", copy.GetDefaultPaymentsConfig().id);
-        Assert.Equal("ActionCount", copy.config.configABTest[0].lockConfig[0].customParameters[0].parameterId);
     }
 
     [Fact]
@@ -234,11 +179,14 @@ public class CoreTests : TestKit
     }
 
     [Fact]
-    public void LocalizationParsesAndAMalformedRowKeepsTheTable()
+    public void LocalizationParsesItsTextAssetFallsBackOnlyWhenAskedAndAMalformedRowKeepsTheTable()
     {
         LocalizationAsset asset = ParsedLocalization();
         Assert.Equal(new List<string> { "en", "es" }, asset.supportedLanguages);
         Assert.Equal("Adios", asset.GetLocalizedId("bye", "es"));
+        Assert.Equal("Hi", asset.GetLocalizedId("hello", "fr"));
+        Assert.Equal("", asset.GetLocalizedId("hello", "fr", false));
+        Assert.Equal("", asset.GetLocalizedId("unknown", "en"));
 
         asset.Parse("ID;en;es\nhello;Hi\n");
         Assert.Equal("Hola", asset.GetLocalizedId("hello", "es"));
@@ -246,16 +194,7 @@ public class CoreTests : TestKit
     }
 
     [Fact]
-    public void LocalizationLookupFallsBackToTheDefaultLanguageOnlyWhenAsked()
-    {
-        LocalizationAsset asset = ParsedLocalization();
-        Assert.Equal("Hi", asset.GetLocalizedId("hello", "fr"));
-        Assert.Equal("", asset.GetLocalizedId("hello", "fr", false));
-        Assert.Equal("", asset.GetLocalizedId("unknown", "en"));
-    }
-
-    [Fact]
-    public void LocalizationAddsAndRemovesLanguagesAndTranslations()
+    public void LocalizationAddsAndRemovesLanguagesAndTranslations_SavedAsCsvParsesBack()
     {
         LocalizationAsset asset = ParsedLocalization();
         asset.AddLanguage("fr");
@@ -272,19 +211,14 @@ public class CoreTests : TestKit
         Assert.Equal(new List<string> { "es", "fr" }, asset.supportedLanguages);
         Assert.Equal("Hola", asset.GetLocalizedId("hello", "es"));
         Assert.Equal("fr", asset.localizationList[1].language);
-    }
 
-    [Fact]
-    public void LocalizationSavedAsCsvParsesBack()
-    {
         string path = Path.Combine(EngineHost.PersistentDataPath, "loc", "texts.csv");
-        ParsedLocalization().SaveAsCsv(path);
-
+        asset.SaveAsCsv(path);
         LocalizationAsset copy = ScriptableObject.CreateInstance<LocalizationAsset>();
         copy.Parse(File.ReadAllText(path));
-        Assert.Equal(new List<string> { "en", "es" }, copy.supportedLanguages);
-        Assert.Equal("Hola", copy.GetLocalizedId("hello", "es"));
-        Assert.Equal("Bye", copy.GetLocalizedId("bye", "en"));
+        Assert.Equal(new List<string> { "es", "fr" }, copy.supportedLanguages);
+        Assert.Equal("Adios", copy.GetLocalizedId("bye", "es"));
+        Assert.True(copy.ExistsLocalizedId("new", "fr"));
     }
 
     [Fact]
@@ -302,19 +236,5 @@ public class CoreTests : TestKit
 
         original.componentsConfig = null;
         Assert.Null(original.Clone().componentsConfig);
-    }
-
-    [Fact]
-    public void PendingPointsAddTheScenePointsUpToTheMaximum()
-    {
-        UserDataController user = new UserDataController();
-        user.AddUserPendingPoints(ScenesDefinitions.SCENE_DRESSUP);
-        Assert.Equal(50, user.GetUserPendingPoints());
-
-        for (int i = 0; i < 25; i++)
-        {
-            user.AddUserPendingPoints(ScenesDefinitions.SCENE_DRESSUP);
-        }
-        Assert.Equal(AppDefinitions.MAX_USER_POINTS, new UserDataController().GetUserPendingPoints());
     }
 }

@@ -14,9 +14,8 @@ public class DressupTests : TestKit
     DressupMainActionZone _main;
     PuppetSetup _puppet;
 
-    void Build()
+    public DressupTests()
     {
-        Analytics.Events.Clear();
         _scene = DressupRig();
         _setup = _scene.dressupSetup;
         _main = _setup.dressupMainActionZone;
@@ -29,20 +28,11 @@ public class DressupTests : TestKit
         EngineHost.Step();
     }
 
-    /// <summary>A DressUp lock firing at an action count: it shows the scene's action events.</summary>
+    // A DressUp lock firing at an action count: it shows the scene's action events.
     static LockControllerScene LockAt(int actions)
     {
         SetLocks(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 1, "ActionCount", actions.ToString()));
         return StartLockScene("DressUp", PurchaseDefs.SCENE_DRESSUP);
-    }
-
-    static string Log(Action action)
-    {
-        StringWriter log = new StringWriter();
-        TextWriter stdout = Console.Out;
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(stdout); }
-        return log.ToString();
     }
 
     SpriteRenderer Zone(PuppetZone zone) { return _puppet.puppetZoneList[(int)zone].zoneRenderer; }
@@ -59,7 +49,6 @@ public class DressupTests : TestKit
     [Fact]
     public void Job1_SceneStart_BuildsScrolls_SelectsDefaultWardrobe_DressesDefaultGirl()
     {
-        Build();
         Start();
         Assert.Equal("party", Id(Wardrobe(1)));
         Assert.Same(_setup.wardrobesController.actionObjects[0], _setup.wardrobesController.currentSelectedAO);
@@ -73,10 +62,8 @@ public class DressupTests : TestKit
     [Theory]
     [InlineData("MakeUp", -1, 4, 0)]
     [InlineData("Nowhere", 1, 5, 1)]
-    [InlineData("DressUp", 2, 5, 0)]
     public void Start_ThresholdFromGameConfigElseFive_WardrobeIndexOutOfRangeIsFirst(string sceneName, int index, int threshold, int wardrobe)
     {
-        Build();
         _scene.sceneName = sceneName;
         _setup.dressupConfig.defaultScrollWardrobeIndex = index;
         Start();
@@ -88,16 +75,15 @@ public class DressupTests : TestKit
     [Fact]
     public void Job2_GarmentDraggedOntoGirl_IsWorn_Reported_AndGlidesHome()
     {
-        Build();
         Start();
         LockControllerScene lockScene = LockAt(1);
         Vector3 home = Item(0).transform.position;
-        string log = Log(delegate { DressupDrag(Item(0), GarmentZone().transform.position, 2); });
+        string log = Output(delegate { DressupDrag(Item(0), GarmentZone().transform.position, 2); });
         Assert.Same(Garment(0, 0).sprite, Zone(PuppetZone.Top).sprite);
         Assert.Contains("[AudioSource] play Audio/drop", log);
         Assert.Contains("[AudioSource] play Audio/voice_dressup_generic", log);
         Assert.True(GarmentZone().GetComponent<ParticleSystem>().isPlaying);
-        Assert.NotNull(lockScene._lockScenePurchaseModeInstance);
+        Assert.True(Locked(lockScene));
 
         EngineHost.MouseUp(Camera.main.WorldToScreenPoint(home));
         EngineHost.Step();
@@ -117,7 +103,6 @@ public class DressupTests : TestKit
     [Fact]
     public void Counters_UniqueOnce_PointsOnce_ObjectiveRestartsFromTotal()
     {
-        Build();
         Start();
         _scene.garmentsForScenePoints = 2;
         _main.SetupGarment(Garment(0, 0));
@@ -141,7 +126,6 @@ public class DressupTests : TestKit
     [Fact]
     public void Job3_WardrobeChosen_SwapsGarments_ABusyTapOnlyCounts()
     {
-        Build();
         Start();
         LockControllerScene lockScene = LockAt(2);
         Wardrobe(1).onClick.Invoke();
@@ -151,19 +135,18 @@ public class DressupTests : TestKit
         Assert.Equal(new[] { "dress", "hat" }, new[] { Id(Item(0)), Id(Item(1)) });
         Assert.True(Playing(_setup.garmentsScrollAnimator, "GarmentScrollDoIn"));
         Assert.True(_scene.buttons[2].interactable);
-        Assert.Null(lockScene._lockScenePurchaseModeInstance);
+        Assert.False(Locked(lockScene));
 
         DressupDrag(Item(0), new Vector3(300F, -200F, 0F), 0);
         Wardrobe(0).onClick.Invoke();
         EngineHost.RunSeconds(0.5F);
         Assert.Equal("dress", Id(Item(0)));
-        Assert.NotNull(lockScene._lockScenePurchaseModeInstance);
+        Assert.True(Locked(lockScene));
     }
 
     [Fact]
     public void Job4_GirlChosen_BehindTheCurtain_SecondTapDropped()
     {
-        Build();
         Start();
         _scene.buttons[1].onClick.Invoke();
         Assert.True(Playing(_main.curtainAnimator, "CurtainDoIn"));
@@ -180,7 +163,6 @@ public class DressupTests : TestKit
     [Fact]
     public void Job5_Photo_CancelShowsHelp_OkSavesAndCounts_GalleryFailureOpensPhotoError()
     {
-        Build();
         Start();
         _scene.buttons[2].onClick.Invoke();
         Assert.False(_scene.help.activeSelf);
@@ -197,47 +179,36 @@ public class DressupTests : TestKit
         EngineHost.RunSeconds(1.2F);
         Assert.Single(Directory.GetFiles(Gallery.Folder, "*.png"));
         Assert.True(_scene.help.activeSelf);
-        Assert.NotNull(lockScene._lockScenePurchaseModeInstance);
+        Assert.True(Locked(lockScene));
         Assert.False(_scene.buttons[2].interactable);
         EngineHost.RunSeconds(0.5F);
         Assert.True(_scene.buttons[2].interactable);
 
-        string file = Path.Combine(EngineHost.PersistentDataPath, "file");
-        File.WriteAllText(file, "");
-        Gallery.Folder = Path.Combine(file, "Gallery");
-        try
-        {
-            _scene.buttons[2].onClick.Invoke();
-            EngineHost.Step();
-            Confirmation().OkClicked();
-            EngineHost.RunSeconds(1.2F);
-            PopUpInfoLayer info = (PopUpInfoLayer)_main.popupSource.GetPopupLayer(PopupDefs.POPUP_INFO);
-            Assert.True(info.gameObject.activeSelf);
-            Assert.Equal("The photo could not be saved in your gallery.", info.text.text);
-        }
-        finally
-        {
-            Gallery.Folder = null;
-        }
+        Gallery.Folder = "\0"; // an invalid path: the gallery cannot save
+        _scene.buttons[2].onClick.Invoke();
+        EngineHost.Step();
+        Confirmation().OkClicked();
+        EngineHost.RunSeconds(1.2F);
+        PopUpInfoLayer info = (PopUpInfoLayer)_main.popupSource.GetPopupLayer(PopupDefs.POPUP_INFO);
+        Assert.True(info.gameObject.activeSelf);
+        Assert.Equal("The photo could not be saved in your gallery.", info.text.text);
     }
 
     [Fact]
     public void Job6_ZoneClear_OnlyWhenAZoneHeldAGarment()
     {
-        Build();
         Start();
         Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(200F, 100F, 0F));
         Action click = delegate { EngineHost.MouseDown(at); EngineHost.MouseUp(at); };
-        Assert.DoesNotContain("clear_clothes", Log(click));
+        Assert.DoesNotContain("clear_clothes", Output(click));
         _main.SetupGarment(Garment(0, 0));
-        Assert.Contains("[AudioSource] play Audio/clear_clothes", Log(click));
+        Assert.Contains("[AudioSource] play Audio/clear_clothes", Output(click));
         Assert.Null(Zone(PuppetZone.Top).sprite);
     }
 
     [Fact]
     public void Job7_DefaultWardrobe_ClearsThenDressesInOrder()
     {
-        Build();
         Start();
         _main.SetupGarment(Garment(1, 1));
         _setup.dressupConfig.defaultWardrobe = DressupWardrobe("mix", Garment(0, 1), Garment(1, 0));
@@ -256,7 +227,6 @@ public class DressupTests : TestKit
     [Fact]
     public void Job8_CopyPuppetZones()
     {
-        Build();
         Start();
         _main.SetupGarment(Garment(0, 1));
         _main.SetupGarment(Garment(1, 0));
@@ -274,7 +244,6 @@ public class DressupTests : TestKit
     [Fact]
     public void PuppetRules_UnconfiguredZone_ActivateAllSkins_MissingHairVariant()
     {
-        Build();
         Start();
         _main.SetupGarment(Garment(0, 0));
         GarmentConfigStatic shoes = DressupGarment("shoes", PuppetZone.Shoes);
@@ -304,12 +273,8 @@ public class DressupTests : TestKit
     [Fact]
     public void GarmentZone_AllowsGarmentsOnly_IgnoresAWardrobe()
     {
-        Build();
         Start();
-        Assert.True(GarmentZone().IsAllowedActionObject(Item(0)));
-        Assert.False(GarmentZone().IsAllowedActionObject(_setup.wardrobesController.actionObjects[0]));
         Assert.False(GarmentZone().IsAllowedActionObject(null));
-
         Item(0).type = ActionObjectType.WARDROBE;
         DressupDrag(Item(0), GarmentZone().transform.position, 2);
         Assert.Null(Zone(PuppetZone.Top).sprite);

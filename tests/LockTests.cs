@@ -4,13 +4,13 @@ using StoreService;
 using UnityEngine;
 using Xunit;
 
-public class LockTests : TestKit, System.IDisposable
+public class LockTests : TestKit
 {
     private const string ALL = "com.elvetec.mrg.all";
 
     private Scene _scene;
 
-    /// <summary>The store GUI (unpaid store, content stand-in, popups) with the given lock entries.</summary>
+    // The store GUI (unpaid store, content stand-in, popups) with the given lock entries.
     private void Gui(params LockConfigItem[] locks)
     {
         _scene = MakeStoreGui().GetComponent<Scene>();
@@ -18,23 +18,12 @@ public class LockTests : TestKit, System.IDisposable
         EngineHost.Step();
     }
 
-    /// <summary>Store ownership is static: leave it unpaid for the next test.</summary>
-    public void Dispose()
-    {
-        Store.Reset();
-    }
-
-    private static bool Locked(LockControllerScene lockScene)
-    {
-        return lockScene._lockScenePurchaseModeInstance != null;
-    }
-
     private static PopUpLayer Layer(PopupDefs id)
     {
         return SingletonGameObject<MainGUI>.Instance.popupSource.GetPopupLayer(id);
     }
 
-    /// <summary>A DressUp scene locked in video mode once its popup image has loaded.</summary>
+    // A DressUp scene locked in video mode once its popup image has loaded.
     private LockControllerScene VideoLocked()
     {
         Gui(LockEntry("DressUp", LockModeEnum.VIDEO_LOCK, LockTriggerModeEnum.TIME_TRIGGER, 0));
@@ -44,16 +33,23 @@ public class LockTests : TestKit, System.IDisposable
     }
 
     [Fact]
-    public void Job1_SceneEventsReachTheTrigger_AndLockTheScene()
+    public void Job1_SceneEventsReachTheTrigger_AndLockTheScene_AStateTriggerIgnoresAnotherScenesState()
     {
-        Gui(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 1, "ActionCount", "3"));
+        Gui(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 1, "ActionCount", "3"),
+            LockEntry("Catering", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 0, "CateringSlotState", "secondClient"),
+            LockEntry("Backstage", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 0, "BackstageSlotState", "InstrumentsState"));
         LockControllerScene lockScene = StartLockScene("DressUp", PurchaseDefs.SCENE_DRESSUP);
+        LockControllerScene catering = StartLockScene("Catering", PurchaseDefs.SCENE_CATERING);
+        LockControllerScene backstage = StartLockScene("Backstage", PurchaseDefs.SCENE_BACKSTAGE);
         _scene.HandleSceneEvent(new SceneEventDataActionCount(2));
         EngineHost.RunSeconds(2F);
         Assert.False(Locked(lockScene));
 
+        _scene.HandleSceneEvent(new SceneEventDataChangeState("InstrumentsState"));
         _scene.HandleSceneEvent(new SceneEventDataActionCount(3));
         Assert.True(Locked(lockScene));
+        Assert.False(Locked(catering));
+        Assert.True(Locked(backstage));
     }
 
     [Fact]
@@ -75,7 +71,6 @@ public class LockTests : TestKit, System.IDisposable
     public void Job3_VideoMode_ShowsTheDownloadedImageAndPrice()
     {
         LockSceneVideoMode video = VideoLocked()._lockSceneVideoModeInstance;
-        Assert.NotNull(video);
         Assert.NotNull(video.purchaseImage.sprite);
         Assert.Equal("$4.99", video.priceTxt.text);
         Assert.True(video.purchaseButtonAnimator.GetCurrentAnimatorStateInfo(0).IsName("TurnOn"));
@@ -144,10 +139,13 @@ public class LockTests : TestKit, System.IDisposable
         Assert.False(Locked(makeUp));
     }
 
+    // A DressUp MIX entry missing its custom parameter leaves that scene unlocked.
     [Fact]
-    public void EventMixAndTimeModes_LockOnTheirOwnCauseOnly()
+    public void EventMixAndTimeModes_LockOnTheirOwnCauseOnly_AMissingCustomParameterNever()
     {
-        Gui();
+        Gui(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.MIX_TRIGGER, 0));
+        LockControllerScene dressUp = StartLockScene("DressUp", PurchaseDefs.SCENE_DRESSUP);
+        _scene.HandleSceneEvent(new SceneEventDataActionCount(99));
         LockTriggerModeEnum[] modes = { LockTriggerModeEnum.EVENT_TRIGGER, LockTriggerModeEnum.MIX_TRIGGER, LockTriggerModeEnum.TIME_TRIGGER };
         for (int m = 0; m < modes.Length; m++)
         {
@@ -162,28 +160,7 @@ public class LockTests : TestKit, System.IDisposable
             Assert.Equal(modes[m] != LockTriggerModeEnum.TIME_TRIGGER, Locked(byEvent));
             Object.Destroy(byEvent.gameObject);
         }
-    }
-
-    [Fact]
-    public void AMissingCustomParameter_LeavesTheSceneUnlocked()
-    {
-        Gui(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.MIX_TRIGGER, 0));
-        LockControllerScene lockScene = StartLockScene("DressUp", PurchaseDefs.SCENE_DRESSUP);
-        _scene.HandleSceneEvent(new SceneEventDataActionCount(99));
-        EngineHost.RunSeconds(1F);
-        Assert.False(Locked(lockScene));
-    }
-
-    [Fact]
-    public void AStateTrigger_IgnoresAnotherScenesState()
-    {
-        Gui(LockEntry("Catering", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 0, "CateringSlotState", "secondClient"),
-            LockEntry("Backstage", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 0, "BackstageSlotState", "InstrumentsState"));
-        LockControllerScene catering = StartLockScene("Catering", PurchaseDefs.SCENE_CATERING);
-        LockControllerScene backstage = StartLockScene("Backstage", PurchaseDefs.SCENE_BACKSTAGE);
-        _scene.HandleSceneEvent(new SceneEventDataChangeState("InstrumentsState"));
-        Assert.False(Locked(catering));
-        Assert.True(Locked(backstage));
+        Assert.False(Locked(dressUp));
     }
 
     [Fact]

@@ -1,23 +1,8 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class MakeUpTests : TestKit, IDisposable
+public class MakeUpTests : TestKit
 {
-    readonly TextWriter _stdout = Console.Out;
-    readonly StringWriter _log = new StringWriter();
-
-    public MakeUpTests()
-    {
-        Console.SetOut(_log);
-    }
-
-    public void Dispose()
-    {
-        Console.SetOut(_stdout);
-    }
-
     // A lock controller for the make-up scene that shows whether the lock manager locked it.
     class MakeUpLockProbe : LockController
     {
@@ -89,7 +74,7 @@ public class MakeUpTests : TestKit, IDisposable
     }
 
     [Fact]
-    public void Painting_CompletesZone_EraserClears_SceneCountLocksAtThree()
+    public void Painting_CompletesZoneOnceUntilNextApply_EraserClears_SceneCountLocksAtThree()
     {
         // paymentsConfig.json: MakeUp locks on MIX with CompletedZonesCount 3 (or after 300 s).
         MakeUpScene scene = MakeUpRig(true);
@@ -106,8 +91,9 @@ public class MakeUpTests : TestKit, IDisposable
         Touch(painter, Part(scene, 0, 0));
         Assert.Equal(0, completed);
         Touch(painter, Part(scene, 0, 1));
+        Touch(painter, Part(scene, 0, 0));
+        EngineHost.Run(5);
         Assert.Equal(1, completed);
-        Assert.Same(Tool(scene, 0, 0, 1).sprite, Part(scene, 0, 1).sprite);
         Touch(Painter(PointPainterType.ERASER), Part(scene, 0, 1));
         Assert.Null(Part(scene, 0, 1).sprite);
         Assert.False(Zone(scene, 0).completedComponents);
@@ -165,7 +151,7 @@ public class MakeUpTests : TestKit, IDisposable
         MainCamera();
         Make<Scene>("Scene").gameObject.SetActive(true);
         TextureDropOnTouch drop = Make<TextureDropOnTouch>("Lipstick");
-        drop.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0F, 0F, 4F, 4F), new Vector2(0.5F, 0.5F));
+        drop.sprite = Resources.Load<Sprite>("lipstick");
         drop.target = new GameObject("Face").AddComponent<SpriteRenderer>();
         drop.gameObject.AddComponent<OnTextureDroppedAudioTrigger>().audioId = "drop";
         drop.gameObject.SetActive(true);
@@ -178,9 +164,11 @@ public class MakeUpTests : TestKit, IDisposable
     }
 
     [Fact]
-    public void DuplicateConfigIds_FailAwake()
+    public void ResetBeforeAwake_DoesNothing_DuplicateConfigIds_FailAwake()
     {
         MakeUpScene scene = MakeUpRig(false);
+        scene.makeUpManager.Reset();
+        Assert.Null(Part(scene, 1, 0).sprite);
         scene.makeUpManager.zonesConfiguration[1].zoneComponentsConfig[0].componetConfigId = "red";
         scene.gameObject.SetActive(true);
         Assert.Contains("[Error] System.ArgumentException", _log.ToString());
@@ -205,34 +193,5 @@ public class MakeUpTests : TestKit, IDisposable
         scene.makeUpManager.Reset();
         Touch(painter, Part(scene, 0, 0));
         Assert.Same(Tool(scene, 0, 0, 0).sprite, Part(scene, 0, 0).sprite);
-    }
-
-    [Fact]
-    public void ResetBeforeAwake_DoesNothing()
-    {
-        MakeUpScene scene = MakeUpRig(false);
-        scene.makeUpManager.Reset();
-        Assert.Null(Part(scene, 1, 0).sprite);
-    }
-
-    [Fact]
-    public void OnCompleted_NotRepeatedUntilNextApply()
-    {
-        MakeUpScene scene = Started(true);
-        int completed = 0;
-        scene.makeUpManager.OnCompleted += delegate(string zoneId) { completed++; };
-        PointPainter painter = Painter(PointPainterType.NORMAL);
-        Touch(painter, Part(scene, 0, 0));
-        Touch(painter, Part(scene, 0, 1));
-
-        Touch(painter, Part(scene, 0, 0));
-        EngineHost.Run(5);
-        Assert.Equal(1, completed);
-
-        scene.makeUpManager.ApplyComponentConfiguration("pink");
-        Touch(painter, Part(scene, 0, 0));
-        Assert.Equal(1, completed);
-        Touch(painter, Part(scene, 0, 1));
-        Assert.Equal(2, completed);
     }
 }

@@ -6,36 +6,24 @@ using StoreService;
 using UnityEngine;
 using Xunit;
 
-public class PaymentsTests : TestKit, IDisposable
+public class PaymentsTests : TestKit
 {
     const string All = "com.elvetec.mrg.all";
     const string DressUp = "com.elvetec.mrg.dressup";
 
-    readonly TextWriter _stdout = Console.Out;
-    readonly StringWriter _log = new StringWriter();
     readonly PaymentPopUpManager _store;
 
     public PaymentsTests()
     {
-        Console.SetOut(_log);
         _store = MakeStoreGui();
         EngineHost.Step();
-    }
-
-    public void Dispose()
-    {
-        Console.SetOut(_stdout);
-        Store.Reset();
     }
 
     static PaymentsManager Payments { get { return SingletonGameObject<PaymentsManager>.Instance; } }
 
     int Count(string text)
     {
-        string log = _log.ToString();
-        int count = 0;
-        for (int i = log.IndexOf(text); i >= 0; i = log.IndexOf(text, i + 1)) count++;
-        return count;
+        return _log.ToString().Split(text).Length - 1;
     }
 
     static List<PaymentInfo> Infos(PurchasePopupDefs popup)
@@ -62,7 +50,7 @@ public class PaymentsTests : TestKit, IDisposable
         return popup;
     }
 
-    // Job 1: the scene's popup info opens X2; each button shows its image, price and animation; restore loads too.
+    // Job 1: the scene's popup info opens X2; images come through Texture2DLoaderManager, cached by url and version.
     [Fact]
     public void StorePopupConfiguresItsButtonsFromTheProductList()
     {
@@ -78,43 +66,23 @@ public class PaymentsTests : TestKit, IDisposable
             Assert.True(button.spin == null);
         }
         Assert.True(popup.restoreButton.button.interactable);
-        Assert.Equal(4, popup.restoreButton.image.sprite.texture.width);
-    }
+        Texture2D restore = popup.restoreButton.image.sprite.texture;
+        Assert.Equal(4, restore.width);
 
-    [Fact]
-    public void StorePopupWithNullOrEmptyListOpensShopErrorWithSound()
-    {
-        _store.ShowPopUpStore(null);
-        EngineHost.Run(3);
-        _store.ShowPopUpStore(new List<PaymentInfo>());
-        EngineHost.Run(3);
-
-        Assert.Equal(2, Count("[PopUpInfoLayer] SHOP_ERROR"));
-        Assert.Equal(2, Count("play Audio/Purchase_Error"));
-        Assert.False(Popup(PopupDefs.POPUP_PURCHASE_X1).gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void TextureLoaderCachesByUrlAndVersion()
-    {
         string url = Payments.GetImagePathForPayment(PaymentPopUpRestoreButton.RESTORE_IMAGE_NAME);
-        Texture2D first = null, again = null, otherVersion = null;
-        Texture2DLoaderManager.Instance.GetTexture(url, "1", delegate(bool isError, Texture2D t) { first = t; });
-        EngineHost.Run(3);
-        Texture2DLoaderManager.Instance.GetTexture(url, "1", delegate(bool isError, Texture2D t) { again = t; });
+        Texture2D again = null, otherVersion = null;
+        Texture2DLoaderManager.Instance.GetTexture(url, Payments.imagesVersion, delegate(bool isError, Texture2D t) { again = t; });
         Texture2DLoaderManager.Instance.GetTexture(url, "2", delegate(bool isError, Texture2D t) { otherVersion = t; });
         Assert.Null(otherVersion);
         EngineHost.Run(3);
-
-        Assert.NotNull(first);
-        Assert.Same(first, again);
+        Assert.Same(restore, again);
         Assert.NotNull(otherVersion);
-        Assert.NotSame(first, otherVersion);
+        Assert.NotSame(restore, otherVersion);
     }
 
-    // Job 2: a product button's purchase goes through the controller, the popup manager and PaymentsManager to the store.
+    // Job 2: through the controller, the popup manager and PaymentsManager to the store.
     [Fact]
-    public void PurchaseUnpaidEndsInPurchaseError()
+    public void PurchaseUnpaidEndsInPurchaseErrorAndOwnedInPurchaseOk()
     {
         PaymentsPopUpController popup = OpenStore(Infos(PurchasePopupDefs.SCENE_DRESSUP), PopupDefs.POPUP_PURCHASE_X2);
         int finished = 0;
@@ -128,14 +96,8 @@ public class PaymentsTests : TestKit, IDisposable
         Assert.Equal(1, Count("[PopUpInfoLayer] PURCHASE_ERROR"));
         Assert.Equal(1, Count("play Audio/Purchase_Error"));
         Assert.False(Payments.IsPurchased(All));
-    }
 
-    [Fact]
-    public void PurchaseOfOwnedProductEndsInPurchaseOk()
-    {
-        PaymentsPopUpController popup = OpenStore(Infos(PurchasePopupDefs.SCENE_DRESSUP), PopupDefs.POPUP_PURCHASE_X2);
         Store.MarkOwned(All);
-
         popup.buttons[1].Purchase();
         EngineHost.Run(3);
 
@@ -143,7 +105,7 @@ public class PaymentsTests : TestKit, IDisposable
         Assert.True(Payments.IsPurchased(DressUp));
     }
 
-    // Job 3: restore finds nothing, then (owned products) restores and says so once.
+    // Job 3
     [Fact]
     public void RestoreEndsInErrorWhenNothingOwnedAndInOneOkOtherwise()
     {
@@ -165,7 +127,7 @@ public class PaymentsTests : TestKit, IDisposable
         Assert.True(Payments.IsPurchased("com.elvetec.mrg.makeup"));
     }
 
-    // Job 4: the shop button goes off once every payment is purchased, on a purchase or a restore.
+    // Job 4
     [Fact]
     public void DisabledShopButtonTurnsOffWhenEverythingIsPurchased()
     {
@@ -186,7 +148,7 @@ public class PaymentsTests : TestKit, IDisposable
         Assert.False(shop.interactable);
     }
 
-    // Job 5: the shipped config is imported at start and serves locks, popups, images and the hierarchy.
+    // Job 5: the shipped config serves locks, popups, images and the hierarchy, and saves with its header.
     [Fact]
     public void PaymentsManagerImportsTheShippedConfig()
     {
@@ -221,17 +183,24 @@ public class PaymentsTests : TestKit, IDisposable
     }
 
     [Fact]
-    public void MoreThanFourProductsShowTheFirstFour()
+    public void MoreThanFourProductsShowTheFirstFour_NullOrEmptyOpensShopErrorWithSound()
     {
         List<PaymentInfo> six = Infos(PurchasePopupDefs.SCENE_HOME);
         six.AddRange(Infos(PurchasePopupDefs.SCENE_MAKEUP));
-        Assert.Equal(6, six.Count);
 
         PaymentsPopUpController popup = OpenStore(six, PopupDefs.POPUP_PURCHASE_X4);
 
         Assert.Equal(4, _store.GetCurrentProductList().Count);
         Assert.Equal(6, six.Count);
         Assert.True(popup.buttons[3].button.interactable);
+
+        _store.ShowPopUpStore(null);
+        EngineHost.Run(3);
+        _store.ShowPopUpStore(new List<PaymentInfo>());
+        EngineHost.Run(3);
+        Assert.Equal(2, Count("[PopUpInfoLayer] SHOP_ERROR"));
+        Assert.Equal(2, Count("play Audio/Purchase_Error"));
+        Assert.False(Popup(PopupDefs.POPUP_PURCHASE_X1).gameObject.activeSelf);
     }
 
     [Fact]

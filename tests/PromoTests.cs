@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using com.CYNORIX.GameManagerFramework.Base;
 using UnityEngine;
@@ -25,15 +24,6 @@ public class PromoTests : TestKit
     static string Defaults()
     {
         return string.Join(" ", Array.ConvertAll(Keys, delegate(string k) { return typeof(AppDefinitions).GetField(k).GetValue(null); }));
-    }
-
-    static string Output(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try { action(); } finally { Console.SetOut(old); }
-        return writer.ToString();
     }
 
     // A new process: PlayerPrefs reload from their file and the static counts are forgotten.
@@ -89,7 +79,7 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void SpecialPromoButtonTracksAndOpensItsUrlWhenTheAppIsMissing()
+    public void SpecialPromoButtonTracksAndOpensItsUrlWhenTheAppIsMissingOrTheCallbackSaysFalse()
     {
         LoadHomeCollection();
         SpecialPromoButton button = Make<SpecialPromoButton>();
@@ -105,34 +95,24 @@ public class PromoTests : TestKit
         Assert.Contains("OpenURL https://promo.example/app", log);
         Assert.Contains("OpenURL", Output(delegate { button.OpenAppWithUrlSchemeCallback("False"); }));
         Assert.DoesNotContain("OpenURL", Output(delegate { button.OpenAppWithUrlSchemeCallback("True"); }));
-    }
-
-    [Fact]
-    public void IosCallbackOtherThanTrueOrFalseThrowsAndOpensNothing()
-    {
-        SpecialPromoButton button = Make<SpecialPromoButton>();
+        // A bad iOS callback answer throws and opens nothing.
         Assert.DoesNotContain("OpenURL", Output(delegate { Assert.Throws<FormatException>(delegate { button.OpenAppWithUrlSchemeCallback("yes"); }); }));
     }
 
     [Fact]
-    public void JsonSourceReadsDebugParamsOnlyWhileDebugIsActive()
+    public void JsonSourceReadsDebugParamsOnlyWhileDebugIsActiveAndSetNotEmpty()
     {
+        DebugManager.Instance.activeDebug = true;
+        Assert.Equal(Defaults(), Sources());
         for (int i = 0; i < Keys.Length; i++)
         {
             DebugManager.Instance.SetDebugParam(Keys[i], "p" + i);
         }
-        Assert.Equal(Defaults(), Sources());
-        DebugManager.Instance.activeDebug = true;
         Assert.Equal("p0 p1 p2 p3 p4 p5", Sources());
-    }
-
-    [Fact]
-    public void JsonSourceFallsBackForADebugParamLeftEmptyOrUnset()
-    {
-        DebugManager.Instance.activeDebug = true;
-        Assert.Equal(Defaults(), Sources());
         DebugManager.Instance.SetDebugParam(JsonSource.CUSTOM_SERVER_ROOT_URL, "");
         Assert.Equal(AppDefinitions.SERVER_ROOT_URL, JsonSource.GetServerRootUrl());
+        DebugManager.Instance.activeDebug = false;
+        Assert.Equal(Defaults(), Sources());
     }
 
     [Fact]
@@ -167,21 +147,17 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void LocalizationParsesItsShippedTextAssetWithDefaultLanguageFallback()
+    public void OneFingerDragPansTheCameraAgainstItThenItGlidesAndSlows_WithinItsBounds()
     {
-        LocalizationAsset asset = ScriptableObject.CreateInstance<LocalizationAsset>();
-        asset.localAsset = Resources.Load<TextAsset>("localization");
-        asset.defaultLanguage = "en";
-        asset.Parse();
-        Assert.Equal(new List<string> { "en", "es" }, asset.supportedLanguages);
-        string english = asset.GetLocalizedId("SHOP_ERROR", "en");
-        Assert.True(english.StartsWith("The store") && english == asset.GetLocalizedId("SHOP_ERROR", "fr"));
-    }
-
-    [Fact]
-    public void OneFingerDragPansTheCameraAgainstItThenItGlidesAndSlows()
-    {
-        TouchCameraControl pan = PanCamera(-1000F, 1000F);
+        EngineHost.SetScreen(640, 1136);
+        TouchCameraControl pan = Make<TouchCameraControl>("Camera");
+        pan.gameObject.AddComponent<Camera>();
+        pan.movementMin = new GameObject("Min").transform;
+        pan.movementMin.position = new Vector3(-1000F, 0F, 0F);
+        pan.movementMax = new GameObject("Max").transform;
+        pan.movementMax.position = new Vector3(1000F, 0F, 0F);
+        pan.gameObject.SetActive(true);
+        EngineHost.Step();
         Transform cam = pan.transform;
         Finger(TouchPhase.Began, 300F);
         Finger(TouchPhase.Moved, 280F);
@@ -196,28 +172,26 @@ public class PromoTests : TestKit
         Assert.True(x0 > 30F && x1 - x0 > cam.position.x - x1 && cam.position.x > x1);
         EngineHost.RunSeconds(4F);
         Assert.False(pan.IsMoving);
-    }
 
-    [Fact]
-    public void CameraPanStaysWithinItsBounds()
-    {
-        TouchCameraControl pan = PanCamera(-10F, 10F);
         Finger(TouchPhase.Began, 300F);
-        Finger(TouchPhase.Moved, 350F);
-        Assert.Equal(-10F, pan.transform.position.x);
-        Finger(TouchPhase.Moved, 250F);
-        Finger(TouchPhase.Ended, 250F);
-        EngineHost.SetTouches();
-        EngineHost.RunSeconds(3F);
-        Assert.Equal(10F, pan.transform.position.x);
+        Finger(TouchPhase.Moved, 2000F);
+        Assert.Equal(-1000F, cam.position.x);
+        Finger(TouchPhase.Moved, -1000F);
+        Assert.Equal(1000F, cam.position.x);
     }
 
     [Fact]
     public void ScrollPlacesElementsAlongItsAxisWithAndWithoutSpriteAspect()
     {
-        InfiniteScrollResizeBasedOnSprite scroll = Scroll(new Vector2(100F, 100F), new Vector2(200F, 100F));
-        RectTransform a = (RectTransform)scroll.content.GetChild(0);
-        RectTransform b = (RectTransform)scroll.content.GetChild(1);
+        InfiniteScrollResizeBasedOnSprite scroll = Make<InfiniteScrollResizeBasedOnSprite>();
+        scroll.content = new GameObject("Content").AddComponent<RectTransform>();
+        scroll.content.sizeDelta = new Vector2(1000F, 1000F);
+        RectTransform a = Make<Image>("A", scroll.content.gameObject).gameObject.AddComponent<RectTransform>();
+        RectTransform b = Make<Image>("B", scroll.content.gameObject).gameObject.AddComponent<RectTransform>();
+        a.gameObject.SetActive(true);
+        b.gameObject.SetActive(true);
+        a.sizeDelta = new Vector2(100F, 100F);
+        b.sizeDelta = new Vector2(200F, 100F);
         scroll.padding = 10F;
         scroll.RefreshList();
         Assert.Equal("100x100 -440,0 -280,0", Layout(a, b));
@@ -253,26 +227,7 @@ public class PromoTests : TestKit
     }
 
     [Fact]
-    public void DragControllerPicksItsFollowerUpAndSendsItHome()
-    {
-        MainCamera();
-        ActionObjectDragFollow follower = Follower(Vector3.zero);
-        ActionObjectDragController controller = Make<ActionObjectDragController>();
-        BoxCollider2D box = controller.gameObject.AddComponent<BoxCollider2D>();
-        controller.actionObjectDragFollow = follower;
-        controller.gameObject.SetActive(true);
-        EngineHost.Step();
-        EngineHost.MouseMove(new Vector3(700F, 500F, 0F));
-        ((IPointerDownHandler)controller).OnPointerDown(null);
-        EngineHost.Step();
-        Assert.True(!box.enabled && Mathf.Abs(follower.transform.position.x - 2F) < 0.001F);
-        ((IPointerUpHandler)controller).OnPointerUp(null);
-        EngineHost.Step();
-        Assert.True(box.enabled && follower.transform.position == Vector3.zero && !follower.comeback);
-    }
-
-    [Fact]
-    public void DragInstantiateSpawnsAFollowingCopyOfItsPrefab()
+    public void DragInstantiateSpawnsAFollowingCopy_DragControllerPicksItsFollowerUpAndSendsItHome()
     {
         MainCamera();
         GameObject prefab = EngineHost.CreateAsset("Sticker");
@@ -291,6 +246,22 @@ public class PromoTests : TestKit
         EngineHost.MouseMove(new Vector3(800F, 500F, 0F));
         EngineHost.Step();
         Assert.True(copy.transform.position == new Vector3(4F, 1F, 0F));
+
+        ActionObjectDragFollow follower = Make<ActionObjectDragFollow>();
+        follower.damping = 99F;
+        follower.gameObject.SetActive(true);
+        ActionObjectDragController controller = Make<ActionObjectDragController>();
+        BoxCollider2D box = controller.gameObject.AddComponent<BoxCollider2D>();
+        controller.actionObjectDragFollow = follower;
+        controller.gameObject.SetActive(true);
+        EngineHost.Step();
+        EngineHost.MouseMove(new Vector3(700F, 500F, 0F));
+        ((IPointerDownHandler)controller).OnPointerDown(null);
+        EngineHost.Step();
+        Assert.True(!box.enabled && Mathf.Abs(follower.transform.position.x - 2F) < 0.001F);
+        ((IPointerUpHandler)controller).OnPointerUp(null);
+        EngineHost.Step();
+        Assert.True(box.enabled && follower.transform.position == Vector3.zero && !follower.comeback);
     }
 
     [Fact]

@@ -1,26 +1,47 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using com.CYNORIX.GameManagerFramework.Base;
+using com.CYNORIX.PopUpsManager;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in keeps its scene in static state, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// The one shared helper for building objects. Every test class derives from it: each test starts
-/// with an empty scene and its own persistent data folder.
-/// </summary>
-public abstract class TestKit
+// The one shared helper for building objects. Each test starts with an empty scene, an unpaid store,
+// its own persistent data folder, and its console output captured in _log.
+public abstract class TestKit : IDisposable
 {
+    readonly TextWriter _stdout = Console.Out;
+    protected readonly StringWriter _log = new StringWriter();
+
     protected TestKit()
     {
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         EngineHost.Reset();
         StoreService.Store.Reset();
         AnalyticsService.Analytics.Events.Clear();
+        GalleryService.Gallery.Folder = null;
+        Console.SetOut(_log);
     }
 
-    /// <summary>Makes an inactive GameObject with a component; activate it (or its root) to wake it.</summary>
+    public void Dispose()
+    {
+        Console.SetOut(_stdout);
+    }
+
+    // What the action prints.
+    protected string Output(Action action)
+    {
+        int from = _log.GetStringBuilder().Length;
+        action();
+        return _log.ToString().Substring(from);
+    }
+
+    // An inactive GameObject with a component; activate it (or its root) to wake it.
     public static T Make<T>(string name = null, GameObject parent = null) where T : Component
     {
         GameObject go = new GameObject(name ?? typeof(T).Name);
@@ -32,15 +53,10 @@ public abstract class TestKit
         return go.AddComponent<T>();
     }
 
-    // region framework
-
     // region dress-up
-    /// <summary>
-    /// The dress-up scene as its scene file wires it, inactive. One world unit per pixel; puppet zones Hair, Top, Bottom;
-    /// garment zone at 0,40 (trigger 300x560, garments, acts on entry); Top clear button at 200,100; wardrobes casual
-    /// [top, bottom], party [dress (hides Bottom, shows SkinLegs), hat]; buttons anna (Long hair, default), bea (Short),
-    /// photo. Curtain and garment scroll (at x 0) share the root's Animator.
-    /// </summary>
+    // The dress-up scene, inactive, one world unit per pixel. Garment zone at 0,40 (300x560); Top clear at 200,100;
+    // wardrobes casual [top, bottom], party [dress (hides Bottom, shows SkinLegs), hat]; buttons anna (Long hair,
+    // default), bea (Short), photo. Curtain and garment scroll share the root's Animator.
     public static DressupScene DressupRig()
     {
         MainCamera().orthographicSize = 500F;
@@ -69,16 +85,7 @@ public abstract class TestKit
         main.photoSessionManager = root.AddComponent<PhotoSessionManager>();
         main.curtainAnimator = setup.garmentsScrollAnimator = root.AddComponent<Animator>();
         main.audioIdDropInZone = "drop";
-        main.popupSource = root.AddComponent<com.CYNORIX.PopUpsManager.PopUpsSource>();
-        root.AddComponent<com.CYNORIX.GameManagerFramework.Base.MainGUI>().popupSource = main.popupSource;
-        com.CYNORIX.PopUpsManager.PopupConfirmationLayer confirmation = Make<com.CYNORIX.PopUpsManager.PopupConfirmationLayer>("Confirmation", root);
-        confirmation.popupId = PopupDefs.POPUP_CONFIRMATION;
-        confirmation.text = confirmation.gameObject.AddComponent<UnityEngine.UI.Text>();
-        com.CYNORIX.PopUpsManager.PopUpInfoLayer info = Make<com.CYNORIX.PopUpsManager.PopUpInfoLayer>("Info", root);
-        info.popupId = PopupDefs.POPUP_INFO;
-        info.text = info.gameObject.AddComponent<UnityEngine.UI.Text>();
-        main.popupSource.layers.Add(confirmation);
-        main.popupSource.layers.Add(info);
+        main.popupSource = PopupGui(root);
 
         GarmentActionZone zone = Make<GarmentActionZone>("GarmentZone", root);
         zone.transform.localPosition = new Vector3(0F, 40F, 0F);
@@ -101,7 +108,7 @@ public abstract class TestKit
         setup.garmentsController = DressupScroll(main, 0F, -330F, DressupItem(null, ActionObjectType.GARMENT, null).gameObject);
         setup.girlsController = DressupScroll(main, 430F, 0F, null);
         RectTransform girls = setup.girlsController.scrollContent;
-        scene.buttons = new UnityEngine.UI.Button[] { DressupItem(girls, ActionObjectType.GIRL, config.defaultGirl),
+        scene.buttons = new Button[] { DressupItem(girls, ActionObjectType.GIRL, config.defaultGirl),
             DressupItem(girls, ActionObjectType.GIRL, DressupGirl("bea", HairVariant.Short)), DressupItem(girls, ActionObjectType.PHOTO, null) };
         return scene;
     }
@@ -138,7 +145,7 @@ public abstract class TestKit
         return girl;
     }
 
-    /// <summary>A live puppet: zones Hair, Top, Bottom, four skin zones, hair objects Short and Long.</summary>
+    // A live puppet: zones Hair, Top, Bottom, four skin zones, hair objects Short and Long.
     public static PuppetSetup DressupPuppet(GameObject parent)
     {
         PuppetSetup puppet = Make<PuppetSetup>("Puppet", parent);
@@ -185,12 +192,12 @@ public abstract class TestKit
         return controller;
     }
 
-    /// <summary>An item placed under content, or else an asset for Wardrobe/GarmentPrefabSetup (a garment is a 100x100 box).</summary>
-    private static UnityEngine.UI.Button DressupItem(RectTransform content, ActionObjectType type, ToolConfigStatic config)
+    // An item under content, or else an asset for Wardrobe/GarmentPrefabSetup (a garment is a 100x100 box).
+    private static Button DressupItem(RectTransform content, ActionObjectType type, ToolConfigStatic config)
     {
         GameObject item = content == null ? EngineHost.CreateAsset("Item") : Child(content.gameObject, type.ToString());
         item.AddComponent<RectTransform>();
-        UnityEngine.UI.Image image = item.AddComponent<UnityEngine.UI.Image>();
+        Image image = item.AddComponent<Image>();
         DataToolConfigStatic data = item.AddComponent<DataToolConfigStatic>();
         data.toolConfigStatic = config;
         ActionObject ao = type == ActionObjectType.GARMENT ? item.AddComponent<ActionObjectCollision>() : item.AddComponent<ActionObject>();
@@ -211,20 +218,20 @@ public abstract class TestKit
             wardrobe.data = data;
             wardrobe.actionObject = ao;
         }
-        return item.AddComponent<UnityEngine.UI.Button>();
+        return item.AddComponent<Button>();
     }
 
-    /// <summary>Drags item by input onto a world point (potential drag, begin drag upwards, ten moves), holds, no release.</summary>
+    // Drags item onto a world point (potential drag, begin drag upwards, ten moves), holds, no release.
     public static void DressupDrag(ActionObjectCollision item, Vector3 worldTarget, int holdFrames)
     {
         Vector3 from = Camera.main.WorldToScreenPoint(item.transform.position);
         Vector3 to = Camera.main.WorldToScreenPoint(worldTarget);
-        UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(null);
+        PointerEventData data = new PointerEventData(null);
         data.position = from;
         data.delta = new Vector2(0F, 12F);
         EngineHost.MouseDown(from);
-        ((UnityEngine.EventSystems.IInitializePotentialDragHandler)item).OnInitializePotentialDrag(data);
-        ((UnityEngine.EventSystems.IBeginDragHandler)item).OnBeginDrag(data);
+        ((IInitializePotentialDragHandler)item).OnInitializePotentialDrag(data);
+        ((IBeginDragHandler)item).OnBeginDrag(data);
         for (int i = 1; i <= 10 + holdFrames; i++)
         {
             EngineHost.MouseMove(Vector3.Lerp(from, to, i / 10F));
@@ -233,11 +240,8 @@ public abstract class TestKit
     }
 
     // region make-up
-    /// <summary>
-    /// An inactive make-up scene (sceneName "MakeUp") with its MakeUpManager: zone "lips" (components
-    /// upper, lower; configs "red", "pink" for both) and zone "eyes" at x = 20 (component lid; config
-    /// "blue", the default). Each zone plays "zone_" + id when it runs. Components are 1x1 boxes 2 apart.
-    /// </summary>
+    // An inactive make-up scene: zone "lips" (components upper, lower; configs "red", "pink") and zone "eyes" at x 20
+    // (component lid; config "blue", the default). Each zone plays "zone_" + id when it runs. Components are 2 apart.
     public static MakeUpScene MakeUpRig(bool checking)
     {
         MakeUpScene scene = Make<MakeUpScene>("MakeUp");
@@ -250,37 +254,33 @@ public abstract class TestKit
         return scene;
     }
 
-    public static MakeUpZoneConfiguration MakeUpZoneRig(GameObject parent, string id, float x, string[] componentIds, params string[] configIds)
+    private static MakeUpZoneConfiguration MakeUpZoneRig(GameObject parent, string id, float x, string[] componentIds, params string[] configIds)
     {
-        GameObject go = new GameObject(id);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = new Vector3(x, 0F, 0F);
         MakeUpZoneConfiguration config = new MakeUpZoneConfiguration();
-        config.zone = go.AddComponent<MakeUpZone>();
+        config.zone = Child(parent, id).AddComponent<MakeUpZone>();
         config.zone.id = id;
-        go.AddComponent<OnMakeUpRunZoneAudioTrigger>().audioId = "zone_" + id;
-        config.zoneComponentsConfig = new System.Collections.Generic.List<MakeUpComponentsConfiguration>();
+        config.zone.transform.localPosition = new Vector3(x, 0F, 0F);
+        config.zone.gameObject.AddComponent<OnMakeUpRunZoneAudioTrigger>().audioId = "zone_" + id;
+        config.zoneComponentsConfig = new List<MakeUpComponentsConfiguration>();
         for (int i = 0; i < componentIds.Length; i++)
         {
-            GameObject c = new GameObject(componentIds[i]);
-            c.transform.SetParent(go.transform, false);
-            c.transform.localPosition = new Vector3(2F * i, 0F, 0F);
-            MakeUpZoneComponent component = c.AddComponent<MakeUpZoneComponent>();
+            MakeUpZoneComponent component = Child(config.zone.gameObject, componentIds[i]).AddComponent<MakeUpZoneComponent>();
+            component.transform.localPosition = new Vector3(2F * i, 0F, 0F);
             component.id = componentIds[i];
-            component.spriteRenderer = c.AddComponent<SpriteRenderer>();
+            component.spriteRenderer = component.gameObject.AddComponent<SpriteRenderer>();
             config.zone.components.Add(component);
         }
-        for (int j = 0; j < configIds.Length; j++)
+        foreach (string configId in configIds)
         {
             MakeUpComponentsConfiguration components = new MakeUpComponentsConfiguration();
-            components.componetConfigId = configIds[j];
-            components.componentsConfig = new System.Collections.Generic.List<MakeUpComponentToolConfig>();
-            for (int i = 0; i < componentIds.Length; i++)
+            components.componetConfigId = configId;
+            components.componentsConfig = new List<MakeUpComponentToolConfig>();
+            foreach (string componentId in componentIds)
             {
                 MakeUpComponentToolConfig tool = new MakeUpComponentToolConfig();
-                tool.componentId = componentIds[i];
-                tool.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0F, 0F, 4F, 4F), new Vector2(0.5F, 0.5F));
-                tool.material = new Material((Shader)null);
+                tool.componentId = componentId;
+                tool.sprite = Resources.Load<Sprite>(configId + componentId);
+                tool.material = Resources.Load<Material>(configId + componentId);
                 components.componentsConfig.Add(tool);
             }
             config.zoneComponentsConfig.Add(components);
@@ -288,7 +288,7 @@ public abstract class TestKit
         return config;
     }
 
-    /// <summary>A live PointPainter with a trigger box, parked far from everything.</summary>
+    // A live PointPainter with a trigger box, parked far from everything.
     public static PointPainter Painter(PointPainterType type)
     {
         PointPainter painter = Make<PointPainter>(type.ToString());
@@ -300,57 +300,61 @@ public abstract class TestKit
     }
 
     // region payments
-
-    /// <summary>
-    /// Unpaid store, images from stubs/ContentServer, and an active GUI root with a Scene, a MainGUI whose popup source
-    /// holds POPUP_INFO and POPUP_PURCHASE_X1..X4 (X{n}: n product buttons and a restore button, as the prefabs have
-    /// them), and the PaymentPopUpManager. Step once to start the scene.
-    /// </summary>
+    // Unpaid store, content stand-in, and an active GUI root with a Scene, a MainGUI whose popups are those of PopupGui
+    // and POPUP_PURCHASE_X1..X4 (X{n}: n product buttons and a restore button), and the PaymentPopUpManager.
     public static PaymentPopUpManager MakeStoreGui()
     {
-        StoreService.Store.Reset();
-        DebugManager.Instance.activeDebug = true;
-        DebugManager.Instance.SetDebugParam(JsonSource.CUSTOM_SERVER_ROOT_URL, "file://" + AppContext.BaseDirectory + "stubs/ContentServer");
+        UseContentServer();
         GameObject root = new GameObject("GUI");
         root.SetActive(false);
         root.AddComponent<Scene>().sceneName = "DressUp";
-        com.CYNORIX.PopUpsManager.PopUpsSource source = root.AddComponent<com.CYNORIX.PopUpsManager.PopUpsSource>();
-        com.CYNORIX.PopUpsManager.PopUpInfoLayer info = Make<com.CYNORIX.PopUpsManager.PopUpInfoLayer>("POPUP_INFO", root);
-        info.popupId = PopupDefs.POPUP_INFO;
-        info.text = info.gameObject.AddComponent<UnityEngine.UI.Text>();
-        source.layers.Add(info);
+        PopUpsSource source = PopupGui(root);
         for (int n = 1; n <= 4; n++)
         {
-            com.CYNORIX.PopUpsManager.PopUpLayer layer = Make<com.CYNORIX.PopUpsManager.PopUpLayer>("POPUP_PURCHASE_X" + n, root);
+            PopUpLayer layer = Make<PopUpLayer>("POPUP_PURCHASE_X" + n, root);
             layer.popupId = PopupDefs.POPUP_PURCHASE_X1 + (n - 1);
             PaymentsPopUpController controller = layer.gameObject.AddComponent<PaymentsPopUpController>();
             controller.buttons = new PaymentPopUpButton[n];
             for (int i = 0; i < n; i++)
             {
                 PaymentPopUpButton button = Make<PaymentPopUpButton>("Product" + i, layer.gameObject);
-                button.gameObject.AddComponent<UnityEngine.UI.Image>();
-                button.gameObject.AddComponent<UnityEngine.UI.Button>();
+                button.gameObject.AddComponent<Image>();
+                button.gameObject.AddComponent<Button>();
                 button.anim = button.gameObject.AddComponent<Animator>();
-                new GameObject("Price").AddComponent<UnityEngine.UI.Text>().transform.SetParent(button.transform, false);
-                button.spin = new GameObject("Spin");
-                button.spin.transform.SetParent(button.transform, false);
+                Child(button.gameObject, "Price").AddComponent<Text>();
+                button.spin = Child(button.gameObject, "Spin");
                 button.gameObject.SetActive(true);
                 controller.buttons[i] = button;
             }
             controller.restoreButton = Make<PaymentPopUpRestoreButton>("Restore", layer.gameObject);
-            controller.restoreButton.gameObject.AddComponent<UnityEngine.UI.Image>();
-            controller.restoreButton.gameObject.AddComponent<UnityEngine.UI.Button>();
+            controller.restoreButton.gameObject.AddComponent<Image>();
+            controller.restoreButton.gameObject.AddComponent<Button>();
             controller.restoreButton.gameObject.SetActive(true);
             source.layers.Add(layer);
         }
-        root.AddComponent<com.CYNORIX.GameManagerFramework.Base.MainGUI>().popupSource = source;
         PaymentPopUpManager manager = root.AddComponent<PaymentPopUpManager>();
         root.SetActive(true);
         return manager;
     }
 
+    // A PopUpsSource and the MainGUI on root, with the confirmation and info popups.
+    private static PopUpsSource PopupGui(GameObject root)
+    {
+        PopUpsSource source = root.AddComponent<PopUpsSource>();
+        root.AddComponent<MainGUI>().popupSource = source;
+        PopupConfirmationLayer confirmation = Make<PopupConfirmationLayer>("Confirmation", root);
+        confirmation.popupId = PopupDefs.POPUP_CONFIRMATION;
+        confirmation.text = confirmation.gameObject.AddComponent<Text>();
+        PopUpInfoLayer info = Make<PopUpInfoLayer>("Info", root);
+        info.popupId = PopupDefs.POPUP_INFO;
+        info.text = info.gameObject.AddComponent<Text>();
+        source.layers.Add(confirmation);
+        source.layers.Add(info);
+        return source;
+    }
+
     // region locks
-    /// <summary>A lock entry of the payments config; idValues are parameterId, parameterValue pairs.</summary>
+    // A lock entry of the payments config.
     public static LockConfigItem LockEntry(string sceneId, LockModeEnum mode, LockTriggerModeEnum trigger, int seconds, params string[] idValues)
     {
         LockConfigItem item = new LockConfigItem();
@@ -358,27 +362,30 @@ public abstract class TestKit
         item.lockMode = mode;
         item.sceneTargetTriggerMode = trigger;
         item.lockTargetTriggerTime = seconds;
-        item.customParameters = new GenericParameterItem[idValues.Length / 2];
-        for (int i = 0; i < item.customParameters.Length; i++)
-        {
-            item.customParameters[i] = new GenericParameterItem();
-            item.customParameters[i].parameterId = idValues[2 * i];
-            item.customParameters[i].parameterValue = idValues[2 * i + 1];
-        }
+        item.customParameters = Params(idValues);
         return item;
     }
 
-    /// <summary>Replaces the lock entries of the active A/B config (read when a controller registers).</summary>
-    public static void SetLocks(params LockConfigItem[] locks)
+    // Custom parameters from parameterId, parameterValue pairs.
+    public static GenericParameterItem[] Params(params string[] idValues)
     {
-        com.CYNORIX.GameManagerFramework.Base.SingletonGameObject<PaymentsManager>.Instance.GetActiveABTestConfig().lockConfig = locks;
+        GenericParameterItem[] items = new GenericParameterItem[idValues.Length / 2];
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i] = new GenericParameterItem();
+            items[i].parameterId = idValues[2 * i];
+            items[i].parameterValue = idValues[2 * i + 1];
+        }
+        return items;
     }
 
-    /// <summary>
-    /// A LockControllerScene, started and run 2 frames, with overlay prefabs (assets) as a scene file wires them: the purchase
-    /// overlay is a button; the video overlay has an image, two buttons, a price text, an animator and a
-    /// loading child.
-    /// </summary>
+    // Replaces the lock entries of the active A/B config (read when a controller registers).
+    public static void SetLocks(params LockConfigItem[] locks)
+    {
+        SingletonGameObject<PaymentsManager>.Instance.GetActiveABTestConfig().lockConfig = locks;
+    }
+
+    // A LockControllerScene run 2 frames, with its overlay prefabs as a scene file wires them.
     public static LockControllerScene StartLockScene(string sceneId, PurchaseDefs purchaseId)
     {
         LockControllerScene lockScene = Make<LockControllerScene>(sceneId + "Lock");
@@ -386,20 +393,26 @@ public abstract class TestKit
         lockScene.purchaseId = purchaseId;
         lockScene.lockScenePlaceholder = new GameObject("Placeholder").transform;
         GameObject purchase = EngineHost.CreateAsset("LockPurchase");
-        purchase.AddComponent<UnityEngine.UI.Button>();
+        purchase.AddComponent<Button>();
         lockScene.lockPurchasePrefab = purchase.AddComponent<LockScenePurchaseMode>();
         GameObject video = EngineHost.CreateAsset("LockVideo");
         LockSceneVideoMode mode = video.AddComponent<LockSceneVideoMode>();
-        mode.purchaseImage = video.AddComponent<UnityEngine.UI.Image>();
-        mode.purchaseButton = Child(video, "Purchase").AddComponent<UnityEngine.UI.Button>();
+        mode.purchaseImage = video.AddComponent<Image>();
+        mode.purchaseButton = Child(video, "Purchase").AddComponent<Button>();
         mode.purchaseButtonAnimator = mode.purchaseButton.gameObject.AddComponent<Animator>();
-        mode.rewardedVideoButton = Child(video, "Video").AddComponent<UnityEngine.UI.Button>();
-        mode.priceTxt = Child(video, "Price").AddComponent<UnityEngine.UI.Text>();
+        mode.rewardedVideoButton = Child(video, "Video").AddComponent<Button>();
+        mode.priceTxt = Child(video, "Price").AddComponent<Text>();
         mode.loadingObject = Child(video, "Loading");
         lockScene.lockVideoPrefab = mode;
         lockScene.gameObject.SetActive(true);
         EngineHost.Run(2);
         return lockScene;
+    }
+
+    // Whether the scene shows its purchase-mode lock overlay.
+    public static bool Locked(LockControllerScene lockScene)
+    {
+        return lockScene._lockScenePurchaseModeInstance != null;
     }
 
     private static GameObject Child(GameObject parent, string name)
@@ -412,11 +425,17 @@ public abstract class TestKit
     // region promo
     public static string ContentServerUrl { get { return "file://" + AppContext.BaseDirectory + "stubs/ContentServer"; } }
 
-    public static HomeCollectionManager LoadHomeCollection()
+    // Content comes from stubs/ContentServer through debug params, never the network.
+    private static void UseContentServer()
     {
         DebugManager.Instance.activeDebug = true;
         DebugManager.Instance.SetDebugParam(JsonSource.CUSTOM_SERVER_ROOT_URL, ContentServerUrl);
         DebugManager.Instance.SetDebugParam(JsonSource.CUSTOM_HOME_COLLECTION_SERVER_URL, ContentServerUrl);
+    }
+
+    public static HomeCollectionManager LoadHomeCollection()
+    {
+        UseContentServer();
         HomeCollectionManager home = HomeCollectionManager.Instance;
         EngineHost.Step();
         return home;
@@ -430,43 +449,5 @@ public abstract class TestKit
         camera.gameObject.tag = "MainCamera";
         camera.transform.position = new Vector3(0F, 0F, -10F);
         return camera;
-    }
-
-    public static TouchCameraControl PanCamera(float minX, float maxX)
-    {
-        EngineHost.SetScreen(640, 1136);
-        TouchCameraControl pan = Make<TouchCameraControl>("Camera");
-        pan.gameObject.AddComponent<Camera>();
-        pan.movementMin = new GameObject("Min").transform;
-        pan.movementMin.position = new Vector3(minX, 0F, 0F);
-        pan.movementMax = new GameObject("Max").transform;
-        pan.movementMax.position = new Vector3(maxX, 0F, 0F);
-        pan.gameObject.SetActive(true);
-        EngineHost.Step();
-        return pan;
-    }
-
-    public static InfiniteScrollResizeBasedOnSprite Scroll(params Vector2[] sizes)
-    {
-        InfiniteScrollResizeBasedOnSprite scroll = Make<InfiniteScrollResizeBasedOnSprite>();
-        scroll.content = new GameObject("Content").AddComponent<RectTransform>();
-        scroll.content.sizeDelta = new Vector2(1000F, 1000F);
-        foreach (Vector2 size in sizes)
-        {
-            RectTransform item = Make<UnityEngine.UI.Image>("Item", scroll.content.gameObject).gameObject.AddComponent<RectTransform>();
-            item.gameObject.SetActive(true);
-            item.sizeDelta = size;
-        }
-        return scroll;
-    }
-
-    public static ActionObjectDragFollow Follower(Vector3 home)
-    {
-        ActionObjectDragFollow follower = Make<ActionObjectDragFollow>();
-        follower.transform.position = home;
-        follower.InitPosition = home;
-        follower.damping = 99F;
-        follower.gameObject.SetActive(true);
-        return follower;
     }
 }
