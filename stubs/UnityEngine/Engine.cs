@@ -81,14 +81,20 @@ namespace UnityEngine
 
         internal static List<MonoBehaviour> LiveBehaviours()
         {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
+            return Live<MonoBehaviour>(delegate(MonoBehaviour mb) { return mb._awoken; });
+        }
+
+        // The enabled components of type T on live objects that pass the filter.
+        private static List<T> Live<T>(Predicate<T> filter) where T : Behaviour
+        {
+            List<T> list = new List<T>();
             foreach (GameObject g in Objects)
             {
                 if (!g.IsLive) continue;
                 foreach (Component c in g._components)
                 {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && mb._enabled && mb._awoken) list.Add(mb);
+                    T b = c as T;
+                    if (b != null && b._enabled && filter(b)) list.Add(b);
                 }
             }
             return list;
@@ -390,17 +396,7 @@ namespace UnityEngine
 
         private static List<BoxCollider2D> LiveBoxes()
         {
-            List<BoxCollider2D> list = new List<BoxCollider2D>();
-            foreach (GameObject g in Objects)
-            {
-                if (!g.IsLive) continue;
-                foreach (Component c in g._components)
-                {
-                    BoxCollider2D box = c as BoxCollider2D;
-                    if (box != null && box._enabled && !box._destroyed) list.Add(box);
-                }
-            }
-            return list;
+            return Live<BoxCollider2D>(delegate(BoxCollider2D box) { return !box._destroyed; });
         }
 
         private static bool Touching(List<BoxCollider2D[]> pairs, BoxCollider2D a, BoxCollider2D b)
