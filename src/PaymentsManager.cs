@@ -139,14 +139,6 @@ public class PaymentsManager : SingletonGameObject<PaymentsManager>
 		StartCoroutine(RestoreRoutine());
 	}
 
-	/// <summary>
-	/// Owned itself, or a parent of it in versionConfig.hierarchy (at any depth) is owned.
-	/// A free payment is no exception: it stays closed until a parent is bought.
-	/// </summary>
-	public bool IsPurchased(string paymentId)
-	{
-		return IsPurchased(paymentId, 0);
-	}
 
 	public bool AreAllPaymentsPurchased()
 	{
@@ -166,7 +158,11 @@ public class PaymentsManager : SingletonGameObject<PaymentsManager>
 		return true;
 	}
 
-	private bool IsPurchased(string paymentId, int depth)
+	/// <summary>
+	/// Owned itself, or a parent of it in versionConfig.hierarchy (at any depth) is owned.
+	/// A free payment is no exception: it stays closed until a parent is bought.
+	/// </summary>
+	public bool IsPurchased(string paymentId)
 	{
 		if (String.IsNullOrEmpty(paymentId))
 		{
@@ -178,8 +174,7 @@ public class PaymentsManager : SingletonGameObject<PaymentsManager>
 		}
 
 		PaymentsConfig config = paymentsConfigAsset.config;
-		// The depth bound stops a cyclic hierarchy.
-		if (config == null || config.versionConfig == null || config.versionConfig.hierarchy == null || depth > 8)
+		if (config == null || config.versionConfig == null || config.versionConfig.hierarchy == null)
 		{
 			return false;
 		}
@@ -187,7 +182,7 @@ public class PaymentsManager : SingletonGameObject<PaymentsManager>
 		PaymentHierarchyItem[] hierarchy = config.versionConfig.hierarchy;
 		for (int h = 0; h < hierarchy.Length; h++)
 		{
-			if (hierarchy[h].children != null && Array.IndexOf(hierarchy[h].children, paymentId) >= 0 && IsPurchased(hierarchy[h].paymentId, depth + 1))
+			if (hierarchy[h].children != null && Array.IndexOf(hierarchy[h].children, paymentId) >= 0 && IsPurchased(hierarchy[h].paymentId))
 			{
 				return true;
 			}
