@@ -12,13 +12,7 @@ namespace com.CYNORIX.PopUpsManager
 
         public void Configure(InfoLocalizationDefs info)
         {
-            if (text == null)
-            {
-                Debug.LogWarning("[PopUpInfoLayer] text == NULL");
-                return;
-            }
-            text.text = GetLocalizedText(info);
-            Debug.Log(string.Format("[PopUpInfoLayer] {0}: {1}", info, text.text));
+            ShowLocalizedText(text, info);
         }
     }
 }

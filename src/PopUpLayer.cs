@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace com.CYNORIX.PopUpsManager
 {
@@ -25,9 +26,20 @@ namespace com.CYNORIX.PopUpsManager
         }
 
         /// <summary>
-        /// The text of info in the default (first) language of Resources/localization.
+        /// Shows the text of info in the default (first) language of Resources/localization.
         /// </summary>
-        protected static string GetLocalizedText(InfoLocalizationDefs info)
+        protected void ShowLocalizedText(Text text, InfoLocalizationDefs info)
+        {
+            if (text == null)
+            {
+                Debug.LogWarning(string.Format("[{0}] text == NULL", GetType().Name));
+                return;
+            }
+            text.text = GetLocalizedText(info);
+            Debug.Log(string.Format("[{0}] {1}: {2}", GetType().Name, info, text.text));
+        }
+
+        private static string GetLocalizedText(InfoLocalizationDefs info)
         {
             if (_localization == null)
             {

@@ -19,13 +19,7 @@ namespace com.CYNORIX.PopUpsManager
 
         public void Configure(InfoLocalizationDefs info)
         {
-            if (text == null)
-            {
-                Debug.LogWarning("[PopupConfirmationLayer] text == NULL");
-                return;
-            }
-            text.text = GetLocalizedText(info);
-            Debug.Log(string.Format("[PopupConfirmationLayer] {0}: {1}", info, text.text));
+            ShowLocalizedText(text, info);
         }
 
         public void OkClicked()
