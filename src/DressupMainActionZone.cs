@@ -369,9 +369,11 @@ public class DressupMainActionZone : ActionZone
             return;
         }
 
-        // Subscribed per session. EndPhotoSession and FailPhotoSession each remove their own
-        // handler.
+        // Removing before adding keeps a single registration of each handler, whichever outcome
+        // the earlier sessions had.
+        photoSessionManager.OnPhotoSessionFinished -= EndPhotoSession;
         photoSessionManager.OnPhotoSessionFinished += EndPhotoSession;
+        photoSessionManager.OnSavingInGalleryFail -= FailPhotoSession;
         photoSessionManager.OnSavingInGalleryFail += FailPhotoSession;
         // Buttons stay off for the whole session. They come back 0.5 s after it finishes, or at
         // once on failure.

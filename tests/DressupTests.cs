@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using AnalyticsService;
 using com.CYNORIX.PopUpsManager;
 using GalleryService;
@@ -172,26 +173,29 @@ public class DressupTests : TestKit
         Assert.True(_scene.help.activeSelf);
         Assert.False(Confirmation().gameObject.activeSelf);
 
-        LockControllerScene lockScene = LockAt(1);
-        _scene.buttons[2].onClick.Invoke();
-        EngineHost.Step();
-        Confirmation().OkClicked();
-        EngineHost.RunSeconds(1.2F);
+        // Saved, failed, saved: one info popup per failure and one action per saved photo (+1 garment locks at 3).
+        LockControllerScene lockScene = LockAt(3);
+        Action photo = delegate { _scene.buttons[2].onClick.Invoke(); EngineHost.Step(); Confirmation().OkClicked(); EngineHost.RunSeconds(1.2F); };
+        photo();
         Assert.Single(Directory.GetFiles(Gallery.Folder, "*.png"));
         Assert.True(_scene.help.activeSelf);
-        Assert.True(Locked(lockScene));
         Assert.False(_scene.buttons[2].interactable);
         EngineHost.RunSeconds(0.5F);
         Assert.True(_scene.buttons[2].interactable);
 
         Gallery.Folder = "\0"; // an invalid path: the gallery cannot save
-        _scene.buttons[2].onClick.Invoke();
-        EngineHost.Step();
-        Confirmation().OkClicked();
-        EngineHost.RunSeconds(1.2F);
+        Assert.Single(Regex.Matches(Output(photo), "Open POPUP_INFO"));
         PopUpInfoLayer info = (PopUpInfoLayer)_main.popupSource.GetPopupLayer(PopupDefs.POPUP_INFO);
         Assert.True(info.gameObject.activeSelf);
         Assert.Equal("The photo could not be saved in your gallery.", info.text.text);
+
+        info.Close();
+        Gallery.Folder = null;
+        Assert.DoesNotContain("Open POPUP_INFO", Output(photo));
+        Assert.False(Locked(lockScene));
+        _main.SetupGarment(Garment(0, 0));
+        EngineHost.Step();
+        Assert.True(Locked(lockScene));
     }
 
     [Fact]
