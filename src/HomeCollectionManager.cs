@@ -36,6 +36,12 @@ public class HomeCollectionManager : SingletonGameObject<HomeCollectionManager>
 		StartCoroutine(LoadConfig(JsonSource.GetHomeCollectionServerUrl() + "/" + JsonSource.GetHomeCollectionFileName()));
 	}
 
+	// A manager that the scene holds initializes, and so starts loading its config, when the scene starts it.
+	void Start()
+	{
+		HomeCollectionManager instance = Instance;
+	}
+
 	private IEnumerator LoadConfig(string url)
 	{
 		WWW www = new WWW(url);

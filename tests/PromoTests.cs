@@ -81,7 +81,7 @@ public class PromoTests : TestKit
     [Fact]
     public void SpecialPromoButtonTracksAndOpensItsUrlWhenTheAppIsMissingOrTheCallbackSaysFalse()
     {
-        LoadHomeCollection();
+        LoadHomeCollection(); // in the scene, frames run, Instance unread: only Start loads the config before the tap
         SpecialPromoButton button = Make<SpecialPromoButton>();
         button.buttonImage = button.gameObject.AddComponent<Image>();
         button.scheme = "com.example.promoapp";

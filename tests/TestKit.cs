@@ -436,8 +436,8 @@ public abstract class TestKit : IDisposable
     public static HomeCollectionManager LoadHomeCollection()
     {
         UseContentServer();
-        HomeCollectionManager home = HomeCollectionManager.Instance;
-        EngineHost.Step();
+        HomeCollectionManager home = new GameObject("HomeCollectionManager").AddComponent<HomeCollectionManager>();
+        EngineHost.Run(2);
         return home;
     }
 
