@@ -127,12 +127,12 @@ public class VersionConfig
 	
 	private void FillHierarchyDict()
 	{
+		hierarchyDict = new Dictionary<string, PaymentHierarchyItem>();
+
 		if (hierarchy == null)
 		{
 			return;
 		}
-
-		hierarchyDict = new Dictionary<string, PaymentHierarchyItem>();
 
 		// When paymentIds repeat, the first entry wins and later ones are ignored.
 		for (int p = 0; p < hierarchy.Length; p++)
@@ -146,12 +146,12 @@ public class VersionConfig
 	
 	private void FillPopupButtonsDict()
 	{
+		popUpButtonsDict = new Dictionary<string, PopUpButtonConfigItem>();
+
 		if (popUpButtonsConfig == null)
 		{
 			return;
 		}
-
-		popUpButtonsDict = new Dictionary<string, PopUpButtonConfigItem>();
 
 		// When popupButtonIds repeat, the first entry wins.
 		for (int p = 0; p < popUpButtonsConfig.Length; p++)

@@ -123,13 +123,16 @@ public class PuppetSetup : MonoBehaviour
         if (IsPuppetSkinZoneConfigured(zone))
         {
             // Activation only switches a skin on. A hidden zone is never turned off here, and the
-            // material is replaced either way.
+            // material is replaced either way, unless no material is given yet.
             if (activate && !_puppetSkinZones[zone].enabled)
             {
                 SetRendererActive(_puppetSkinZones[zone], true);
             }
 
-            _puppetSkinZones[zone].material = m;
+            if (m != null)
+            {
+                _puppetSkinZones[zone].material = m;
+            }
         }
     }
 

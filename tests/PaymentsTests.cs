@@ -250,6 +250,9 @@ public class PaymentsTests : TestKit
         payments.PurchaseProduct(All);
         EngineHost.Step();
         Assert.True(payments.AreAllPaymentsPurchased());
+        // Lookups in a config without hierarchy or popup buttons find nothing.
+        Assert.Null(new VersionConfig().GetHierarchyItem(All));
+        Assert.Null(payments.paymentsConfigAsset.config.versionConfig.GetPopUpButtonItem(All));
     }
 
     [Fact]

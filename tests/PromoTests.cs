@@ -246,6 +246,8 @@ public class PromoTests : TestKit
         EngineHost.MouseMove(new Vector3(800F, 500F, 0F));
         EngineHost.Step();
         Assert.True(copy.transform.position == new Vector3(4F, 1F, 0F));
+        source.OnEndDrag(data);
+        Assert.True(!copy.dragging && copy.comeback);
 
         ActionObjectDragFollow follower = Make<ActionObjectDragFollow>();
         follower.damping = 99F;
