@@ -48,7 +48,7 @@ public class DressupTests : TestKit
     static bool Playing(Animator animator, string state) { return animator.GetCurrentAnimatorStateInfo(0).IsName(state); }
 
     [Fact]
-    public void Job1_SceneStart_BuildsScrolls_SelectsDefaultWardrobe_DressesDefaultGirl()
+    public void SceneStart_BuildsScrolls_SelectsDefaultWardrobe_DressesDefaultGirl()
     {
         Start();
         Assert.Equal("party", Id(Wardrobe(1)));
@@ -74,7 +74,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job2_GarmentDraggedOntoGirl_IsWorn_Reported_AndGlidesHome()
+    public void GarmentDraggedOntoGirl_IsWorn_Reported_AndGlidesHome()
     {
         Start();
         LockControllerScene lockScene = LockAt(1);
@@ -125,7 +125,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job3_WardrobeChosen_SwapsGarments_ABusyTapOnlyCounts()
+    public void WardrobeChosen_SwapsGarments_ABusyTapOnlyCounts()
     {
         Start();
         LockControllerScene lockScene = LockAt(2);
@@ -146,7 +146,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job4_GirlChosen_BehindTheCurtain_SecondTapDropped()
+    public void GirlChosen_BehindTheCurtain_SecondTapDropped()
     {
         Start();
         _scene.buttons[1].onClick.Invoke();
@@ -162,7 +162,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job5_Photo_CancelShowsHelp_OkSavesAndCounts_GalleryFailureOpensPhotoError()
+    public void Photo_CancelShowsHelp_OkSavesAndCounts_GalleryFailureOpensPhotoError()
     {
         Start();
         _scene.buttons[2].onClick.Invoke();
@@ -199,7 +199,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job6_ZoneClear_OnlyWhenAZoneHeldAGarment()
+    public void ZoneClear_OnlyWhenAZoneHeldAGarment()
     {
         Start();
         Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(200F, 100F, 0F));
@@ -211,7 +211,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job7_DefaultWardrobe_ClearsThenDressesInOrder()
+    public void DefaultWardrobe_ClearsThenDressesInOrder()
     {
         Start();
         _main.SetupGarment(Garment(1, 1));
@@ -229,7 +229,7 @@ public class DressupTests : TestKit
     }
 
     [Fact]
-    public void Job8_CopyPuppetZones()
+    public void CopyPuppetZones()
     {
         Start();
         _main.SetupGarment(Garment(0, 1));

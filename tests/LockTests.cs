@@ -33,7 +33,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job1_SceneEventsReachTheTrigger_AndLockTheScene_AStateTriggerIgnoresAnotherScenesState()
+    public void SceneEventsReachTheTrigger_AndLockTheScene_AStateTriggerIgnoresAnotherScenesState()
     {
         Gui(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 1, "ActionCount", "3"),
             LockEntry("Catering", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.EVENT_TRIGGER, 0, "CateringSlotState", "secondClient"),
@@ -53,7 +53,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job2_PurchaseMode_ButtonOpensTheStoreWithTheScenesProducts()
+    public void PurchaseMode_ButtonOpensTheStoreWithTheScenesProducts()
     {
         Gui(LockEntry("MakeUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.TIME_TRIGGER, 0));
         LockControllerScene lockScene = StartLockScene("MakeUp", PurchaseDefs.SCENE_MAKEUP);
@@ -68,7 +68,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job3_VideoMode_ShowsTheDownloadedImageAndPrice()
+    public void VideoMode_ShowsTheDownloadedImageAndPrice()
     {
         LockSceneVideoMode video = VideoLocked()._lockSceneVideoModeInstance;
         Assert.NotNull(video.purchaseImage.sprite);
@@ -78,7 +78,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job4_RewardedVideo_UnlocksAndCountsOneView()
+    public void RewardedVideo_UnlocksAndCountsOneView()
     {
         LockControllerScene lockScene = VideoLocked();
         int views = VideoSessionDataController.GetUserVideoSessionCount("DressUp");
@@ -89,7 +89,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job5_PurchaseFromTheVideoOverlay_FailsUnpaid_UnlocksWhenOwned()
+    public void PurchaseFromTheVideoOverlay_FailsUnpaid_UnlocksWhenOwned()
     {
         LockControllerScene lockScene = VideoLocked();
         LockSceneVideoMode video = lockScene._lockSceneVideoModeInstance;
@@ -108,7 +108,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job6_Unlock_DestroysTheOverlaysAndRaisesTheMainLockUpdate()
+    public void Unlock_DestroysTheOverlaysAndRaisesTheMainLockUpdate()
     {
         Gui(LockEntry("Concert", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.TIME_TRIGGER, 0));
         LockControllerScene lockScene = StartLockScene("Concert", PurchaseDefs.SCENE_CONCERT);
@@ -123,7 +123,7 @@ public class LockTests : TestKit
     }
 
     [Fact]
-    public void Job7_APurchasedScene_ByItsOwnPurchaseOrAParent_NeverLocks()
+    public void APurchasedScene_ByItsOwnPurchaseOrAParent_NeverLocks()
     {
         Gui(LockEntry("DressUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.TIME_TRIGGER, 0),
             LockEntry("MakeUp", LockModeEnum.PURCHASE_LOCK, LockTriggerModeEnum.TIME_TRIGGER, 1));

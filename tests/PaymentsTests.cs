@@ -50,7 +50,7 @@ public class PaymentsTests : TestKit
         return popup;
     }
 
-    // Job 1: the scene's popup info opens X2; images come through Texture2DLoaderManager, cached by url and version.
+    // The scene's popup info opens X2; images come through Texture2DLoaderManager, cached by url and version.
     [Fact]
     public void StorePopupConfiguresItsButtonsFromTheProductList()
     {
@@ -80,7 +80,7 @@ public class PaymentsTests : TestKit
         Assert.NotSame(restore, otherVersion);
     }
 
-    // Job 2: through the controller, the popup manager and PaymentsManager to the store.
+    // Through the controller, the popup manager and PaymentsManager to the store.
     [Fact]
     public void PurchaseUnpaidEndsInPurchaseErrorAndOwnedInPurchaseOk()
     {
@@ -105,7 +105,6 @@ public class PaymentsTests : TestKit
         Assert.True(Payments.IsPurchased(DressUp));
     }
 
-    // Job 3
     [Fact]
     public void RestoreEndsInErrorWhenNothingOwnedAndInOneOkOtherwise()
     {
@@ -127,7 +126,6 @@ public class PaymentsTests : TestKit
         Assert.True(Payments.IsPurchased("com.elvetec.mrg.makeup"));
     }
 
-    // Job 4
     [Fact]
     public void DisabledShopButtonTurnsOffWhenEverythingIsPurchased()
     {
@@ -148,7 +146,7 @@ public class PaymentsTests : TestKit
         Assert.False(shop.interactable);
     }
 
-    // Job 5: the shipped config serves locks, popups, images and the hierarchy, and saves with its header.
+    // The shipped config serves locks, popups, images and the hierarchy, and saves with its header.
     [Fact]
     public void PaymentsManagerImportsTheShippedConfig()
     {
