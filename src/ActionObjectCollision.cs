@@ -17,7 +17,7 @@ public class ActionObjectCollision : ActionObjectDragFollow
     // Triggered
     protected virtual void OnTriggerEnter2D(Collider2D collider)
     {
-        ActionZoneCollision zone = (ActionZoneCollision)collider.gameObject.GetComponent<ActionZoneCollision>();
+        ActionZoneCollision zone = collider.gameObject.GetComponent<ActionZoneCollision>();
         if (zone != null && zone.IsAllowedActionObject(this))
         {
             if (OnCollide != null)
@@ -60,7 +60,7 @@ public class ActionObjectCollision : ActionObjectDragFollow
 
     protected virtual void OnTriggerExit2D(Collider2D collider)
     {
-        ActionZoneCollision zone = (ActionZoneCollision) collider.gameObject.GetComponent<ActionZoneCollision>();
+        ActionZoneCollision zone = collider.gameObject.GetComponent<ActionZoneCollision>();
         if(zone != null && zone.IsAllowedActionObject(this))
         {
             OnCollisionExitHandler(zone);

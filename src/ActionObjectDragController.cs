@@ -75,7 +75,7 @@ public class ActionObjectDragController : CustomMono, IPointerDownHandler, IPoin
 			actionObjectDragFollow.comeback = false;
 			
 			// A zero offset puts the follower's target right on the pointer.
-			actionObjectDragFollow.Offset = new Vector3(0F, 0F, 0F);
+			actionObjectDragFollow.Offset = Vector3.zero;
 
 			if(OnFollow != null)
 			{

@@ -142,7 +142,7 @@ public class DressupMainActionZone : ActionZone
 
         if (girlConfig == null)
         {
-            Debug.LogWarning(string.Format("[DressUpMainActionZone] girlConfig == NULL"));
+            Debug.LogWarning("[DressUpMainActionZone] girlConfig == NULL");
             return;
         }
 
@@ -159,7 +159,7 @@ public class DressupMainActionZone : ActionZone
 
         if (girlConfig == null)
         {
-            Debug.LogWarning(string.Format("[DressUpMainActionZone] girlConfig == NULL"));
+            Debug.LogWarning("[DressUpMainActionZone] girlConfig == NULL");
             return;
         }
 
@@ -313,7 +313,7 @@ public class DressupMainActionZone : ActionZone
     /// </summary>
     private void SendActionEvent()
     {
-        (scene as Scene).HandleSceneEvent(new SceneEventDataActionCount(_totalActionCounter));
+        scene.HandleSceneEvent(new SceneEventDataActionCount(_totalActionCounter));
     }
 
     void InitPhotoSession()

@@ -74,10 +74,10 @@ public class DressupSetup : CustomMono
     {
         // The scene is fetched once, so the same one that had its buttons turned off gets them
         // back.
-        Scene s = SingletonGameObject<GameManager>.Instance.currentScene as Scene;
-        if (s != null)
+        Scene scene = SingletonGameObject<GameManager>.Instance.currentScene;
+        if (scene != null)
         {
-            s.DeactivateButtons();
+            scene.DeactivateButtons();
         }
         _isGarmentsScrollSettingUp = true;
         if (garmentsScrollAnimator != null)
@@ -97,9 +97,9 @@ public class DressupSetup : CustomMono
             yield return StartCoroutine(garmentsScrollAnimator.WhilePlaying(GARMENT_DO_IN));
         }
 
-        if (s != null)
+        if (scene != null)
         {
-            s.ActivateButtons();
+            scene.ActivateButtons();
         }
         _isGarmentsScrollSettingUp = false;
     }

@@ -66,7 +66,7 @@ public class PaymentPopUpManager : MonoBehaviour
 	public void ShowPopUpStore(List<PaymentInfo> productList)
 	{
 		// A null list is treated like a shop error: error sound plus SHOP_ERROR popup.
-		if ((object)productList == null)
+		if (productList == null)
 		{
 			ShowPopUpError();
 			return;
@@ -241,9 +241,8 @@ public class PaymentPopUpManager : MonoBehaviour
 	/// </summary>
 	private void PlayAudioError()
 	{
-		// Cast through object so a currentScene of any other type gives null and the sound is
-		// skipped instead of throwing.
-		Scene scene = (object)SingletonGameObject<GameManager>.Instance.currentScene as Scene;
+		// Skipped when there is no current scene.
+		Scene scene = SingletonGameObject<GameManager>.Instance.currentScene;
 		if (scene != null)
 		{
 			scene.PlayAudio(PURCHASE_ERROR_AUDIO_ID);

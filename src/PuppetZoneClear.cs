@@ -60,10 +60,10 @@ public class PuppetZoneClear : CustomMono
     private void PlaySceneAudio()
     {
         Scene scene = null;
-        // Silent when no GameManager exists or its current scene is not a Scene.
+        // Silent when no GameManager exists or it has no current scene.
         if (com.CYNORIX.GameManagerFramework.Base.SingletonGameObject<com.CYNORIX.GameManagerFramework.Base.GameManager>.exists)
         {
-            scene = com.CYNORIX.GameManagerFramework.Base.SingletonGameObject<com.CYNORIX.GameManagerFramework.Base.GameManager>.Instance.currentScene as Scene;
+            scene = com.CYNORIX.GameManagerFramework.Base.SingletonGameObject<com.CYNORIX.GameManagerFramework.Base.GameManager>.Instance.currentScene;
         }
 
         if (scene != null)
