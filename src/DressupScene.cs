@@ -34,19 +34,19 @@ public class DressupScene : Scene
 
     void GetGameConfiguration()
     {
-        GameConfigManager _scm = SingletonGameObject<GameManager>.Instance.GameConfigManager;
+        GameConfigManager gameConfigManager = SingletonGameObject<GameManager>.Instance.GameConfigManager;
 
-        if (_scm != null)
+        if (gameConfigManager != null)
         {
-            int _c = _scm.GetNumberOfObjectsPerScene(sceneName);
+            int objectsPerScene = gameConfigManager.GetNumberOfObjectsPerScene(sceneName);
             // Only a positive value replaces the default of 5.
-            if (_c > 0)
+            if (objectsPerScene > 0)
             {
-                garmentsForScenePoints = _c;
+                garmentsForScenePoints = objectsPerScene;
             }
             else
             {
-                Debug.LogWarning(string.Format("[DressUpScene] CheckObjetives GameConfigManager return {0} - Using {1}", _c, garmentsForScenePoints));
+                Debug.LogWarning(string.Format("[DressUpScene] CheckObjetives GameConfigManager return {0} - Using {1}", objectsPerScene, garmentsForScenePoints));
             }
         }
         else

@@ -201,7 +201,7 @@ public class LocalizationAsset : ScriptableObject
     private bool IsFreeOfErrors(string text)
     {
         bool result = false;
-        bool lastLinesHaveSameLenghtOfColumns = false;
+        bool headerParsed = false;
 
         string[] lines = text.Split('\n');
 
@@ -215,16 +215,16 @@ public class LocalizationAsset : ScriptableObject
            
             if (!IsEmptyOrComment(lines[i]))
             {
-                if (!lastLinesHaveSameLenghtOfColumns)
+                if (!headerParsed)
                 {
                     translations = lines[i].Split(SEP);
                     numColumns = translations.Length - 1;
-                    lastLinesHaveSameLenghtOfColumns = true;
+                    headerParsed = true;
                     result = true;
                 }
                 else
                 {
-                    translations = lines[i].Split(';');
+                    translations = lines[i].Split(SEP);
 
                     if ((translations.Length - 1) == numColumns)
                     {
@@ -263,14 +263,13 @@ public class LocalizationAsset : ScriptableObject
                     if (!supportedLanguagesParsed)
                     {
                         supportedLanguages.Clear();
-                        translations = lines[i].Split(';');
+                        translations = lines[i].Split(SEP);
                         // Column 0 of the header is a label and is skipped. "ID;en;es" gives the
                         // languages en and es, in that order.
                         for (int j = 1; j < translations.Length; j++)
                         {
                             supportedLanguages.Add(translations[j].Trim());
-                            LocalizationLanguage loca = new LocalizationLanguage(translations[j].Trim());
-                            localizationList.Add(loca);
+                            localizationList.Add(new LocalizationLanguage(translations[j].Trim()));
                         }
                         supportedLanguagesParsed = true;
                     }

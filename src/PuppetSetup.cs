@@ -290,13 +290,13 @@ public class PuppetSetup : MonoBehaviour
         // The garment is applied only if every zone it names exists. Otherwise nothing changes.
         if (ArePuppetAllZonesConfigured(garmentConfig))
         {
-            SpriteRenderer gameObject = null;
+            SpriteRenderer zoneRenderer = null;
 
             // Zone Deactivation
             for (int i = 0; i < garmentConfig.zoneDeactivateList.Count; i++)
             {
-                gameObject = _puppetZones[garmentConfig.zoneDeactivateList[i]];
-                SetRendererActive(gameObject, false);
+                zoneRenderer = _puppetZones[garmentConfig.zoneDeactivateList[i]];
+                SetRendererActive(zoneRenderer, false);
             }
 
             // Zone Activation
@@ -304,27 +304,27 @@ public class PuppetSetup : MonoBehaviour
             {
                 // Only zones still holding both a sprite and a material are re-shown, so
                 // previously worn clothes return but cleared zones stay hidden.
-                gameObject = _puppetZones[garmentConfig.zoneActivationList[i]];
-                if (gameObject.sprite != null && gameObject.material != null)
+                zoneRenderer = _puppetZones[garmentConfig.zoneActivationList[i]];
+                if (zoneRenderer.sprite != null && zoneRenderer.material != null)
                 {
-                    SetRendererActive(gameObject, true);
+                    SetRendererActive(zoneRenderer, true);
                 }
             }
 
             // Zone Override
             for (int i = 0; i < garmentConfig.zoneOverrideList.Count; i++)
             {
-                gameObject = _puppetZones[garmentConfig.zoneOverrideList[i].zone];
-                SetRendererActive(gameObject, true);
-                gameObject.sprite = garmentConfig.zoneOverrideList[i].sprite;
-                gameObject.material = garmentConfig.zoneOverrideList[i].material;
+                zoneRenderer = _puppetZones[garmentConfig.zoneOverrideList[i].zone];
+                SetRendererActive(zoneRenderer, true);
+                zoneRenderer.sprite = garmentConfig.zoneOverrideList[i].sprite;
+                zoneRenderer.material = garmentConfig.zoneOverrideList[i].material;
             }
 
             // Deactivate skin
             for (int i = 0; i < garmentConfig.skinDeactivationList.Count; i++)
             {
-                gameObject = _puppetSkinZones[garmentConfig.skinDeactivationList[i]];
-                SetRendererActive(gameObject, false);
+                zoneRenderer = _puppetSkinZones[garmentConfig.skinDeactivationList[i]];
+                SetRendererActive(zoneRenderer, false);
             }
 
             // activate skin
@@ -342,7 +342,6 @@ public class PuppetSetup : MonoBehaviour
 
             // Fires once per applied garment, so a wardrobe fires it once for each garment.
             PlayTargetAnim();
-            gameObject = null;
         }
     }
 
@@ -364,19 +363,19 @@ public class PuppetSetup : MonoBehaviour
     {
         if (IsPuppetZoneConfigured(puppetZone))
         {
-            SpriteRenderer gameObject = _puppetZones[puppetZone];
-            SetRendererActive(gameObject, false);
+            SpriteRenderer zoneRenderer = _puppetZones[puppetZone];
+            SetRendererActive(zoneRenderer, false);
         }
     }
 
-    GameObject GetHairGameObject(HairVariant _h)
+    GameObject GetHairGameObject(HairVariant hairVariant)
     {
         Initialize();
         GameObject returnObject = null;
         for (int i = 0; i < hairZoneList.Count; i++)
         {
             // Entries without an object are skipped, and the first match wins.
-            if (hairZoneList[i].hairVariant == _h && hairZoneList[i].gameObject != null)
+            if (hairZoneList[i].hairVariant == hairVariant && hairZoneList[i].gameObject != null)
             {
                 returnObject = hairZoneList[i].gameObject;
                 break;
@@ -415,22 +414,22 @@ public class PuppetSetup : MonoBehaviour
 
         if (ArePuppetAllGirlZonesConfigured(girlConfig))
         {
-            SpriteRenderer gameObject = null;
+            SpriteRenderer zoneRenderer = null;
 
             // Deactivate zone
             for (int i = 0; i < girlConfig.zoneDeactivateList.Count; i++)
             {
-                gameObject = _puppetZones[girlConfig.zoneDeactivateList[i]];
-                SetRendererActive(gameObject, false);
+                zoneRenderer = _puppetZones[girlConfig.zoneDeactivateList[i]];
+                SetRendererActive(zoneRenderer, false);
             }
 
             // Zone Override
             for (int i = 0; i < girlConfig.zoneOverrideList.Count; i++)
             {
-                gameObject = _puppetZones[girlConfig.zoneOverrideList[i].zone];
-                SetRendererActive(gameObject, true);
-                gameObject.sprite = girlConfig.zoneOverrideList[i].sprite;
-                gameObject.material = girlConfig.zoneOverrideList[i].material;
+                zoneRenderer = _puppetZones[girlConfig.zoneOverrideList[i].zone];
+                SetRendererActive(zoneRenderer, true);
+                zoneRenderer.sprite = girlConfig.zoneOverrideList[i].sprite;
+                zoneRenderer.material = girlConfig.zoneOverrideList[i].material;
             }
 
             // Hair
@@ -447,11 +446,11 @@ public class PuppetSetup : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies sprite, material and enabled state from _p into this puppet's renderers. _p's
-    /// dictionary is read directly, so _p must already be initialized. Zones missing on either side
+    /// Copies sprite, material and enabled state from otherPuppet into this puppet's renderers. otherPuppet's
+    /// dictionary is read directly, so otherPuppet must already be initialized. Zones missing on either side
     /// are skipped.
     /// </summary>
-    public void CopyPuppetZones(PuppetSetup _p)
+    public void CopyPuppetZones(PuppetSetup otherPuppet)
     {
         Initialize();
         for (int i = 0; i < puppetZoneList.Count; i++)
@@ -462,19 +461,19 @@ public class PuppetSetup : MonoBehaviour
                 continue;
             }
 
-            if (!_p.IsPuppetZoneConfigured(puppetZoneList[i].zone))
+            if (!otherPuppet.IsPuppetZoneConfigured(puppetZoneList[i].zone))
             {
-                Debug.LogWarning(string.Format("[PuppetSetup] {0} is not configured", puppetZoneList[i].zone.ToString()), _p.gameObject);
+                Debug.LogWarning(string.Format("[PuppetSetup] {0} is not configured", puppetZoneList[i].zone.ToString()), otherPuppet.gameObject);
                 continue;
             }
 
             PuppetZone zone = puppetZoneList[i].zone;
-            SpriteRenderer gameObject = puppetZoneList[i].zoneRenderer;
+            SpriteRenderer zoneRenderer = puppetZoneList[i].zoneRenderer;
 
-            gameObject.sprite = _p._puppetZones[zone].sprite;
-            gameObject.material = _p._puppetZones[zone].material;
+            zoneRenderer.sprite = otherPuppet._puppetZones[zone].sprite;
+            zoneRenderer.material = otherPuppet._puppetZones[zone].material;
 
-            SetRendererActive(gameObject, _p._puppetZones[zone].enabled);
+            SetRendererActive(zoneRenderer, otherPuppet._puppetZones[zone].enabled);
         }
     }
 

@@ -203,13 +203,13 @@ public class TouchCameraControl :  CustomMono
             {
                 // Velocity is the x travel since the previous LateUpdate. For example, 5 units in
                 // 0.02 s gives 250 units/s, then it is clamped to ±maxVelocity.
-                float time = (_camera.transform.position.x - _lastCameraPos.x) / deltaTime;
-                _velocity = time;
+                float velocity = (_camera.transform.position.x - _lastCameraPos.x) / deltaTime;
+                _velocity = velocity;
                 if (_velocity < 0 && _velocity < -1f * maxVelocity)
                 {
                     _velocity = -1f * maxVelocity;
                 }
-                else if (_velocity > 0 && time > maxVelocity)
+                else if (_velocity > 0 && velocity > maxVelocity)
                 {
                     _velocity = maxVelocity;
                 }
@@ -261,7 +261,6 @@ public class TouchCameraControl :  CustomMono
 	{
 		// Pixels become a fraction of the screen, then scale. For example, 320 px on a 640-px-wide
 		// screen with multiplierX 640 gives 320.
-		Vector2 result = new Vector2(v2.x / Screen.width * multiplierX, v2.y / Screen.height * multiplierY);
-		return result;
+		return new Vector2(v2.x / Screen.width * multiplierX, v2.y / Screen.height * multiplierY);
 	}
 }
