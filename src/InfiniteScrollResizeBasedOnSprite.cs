@@ -22,12 +22,12 @@ public class InfiniteScrollResizeBasedOnSprite : InfiniteScrollBase
 			for (int i = 0; i < _rectTransformList.Count; i++)
 			{
 
-				Image _im = _rectTransformList[i].gameObject.GetComponent<Image>();
-				if (_im == null)
+				Image image = _rectTransformList[i].gameObject.GetComponent<Image>();
+				if (image == null)
 				{
 					Debug.LogWarning("[InfiniteScrollResizeBasedOnSprite] image == NULL");
 				}
-				_imageList.Add(_im);
+				_imageList.Add(image);
 			}
 		}
 	}
